@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds Param on start and subtracts the same amount on end. Param must not change in between, or
+/// CritPower drifts.
+/// </summary>
+public class CritPowerUp : Skill
+{
+    public override void StartSkill()
+    {
+        PlayerManager.Cfg.CritPower += Info.Param;
+        PlayerCtl.Instance.CritPowerUp.SetActive(true);
+    }
+
+    public override void EndSkill()
+    {
+        PlayerManager.Cfg.CritPower -= Info.Param;
+        PlayerCtl.Instance.CritPowerUp.SetActive(false);
+    }
+}
