@@ -1,0 +1,15 @@
+// Stand-in for spine-csharp's ExposedList (not the runtime): a growable list whose backing array is public.
+namespace Spine
+{
+    public class ExposedList<T>
+    {
+        public T[] Items = new T[4];
+        public int Count;
+
+        public void Add(T item)
+        {
+            if (Count == Items.Length) System.Array.Resize(ref Items, Items.Length * 2);
+            Items[Count++] = item;
+        }
+    }
+}
