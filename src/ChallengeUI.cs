@@ -32,7 +32,7 @@ public class ChallengeUI
             DayItems[Index] = new DayItem(days.GetChild(Index), Index, chance);
         }
 
-        if (Data.Player.IsChallengeDone)
+        if (Data.User.IsChallengeDone)
         {
             UI.Find("Btn_Start").GetComponent<UISprite>().spriteName = "Btn_Lock";
         }
@@ -87,7 +87,7 @@ public class ChallengeUI
     }
     private void StartChallenge()
     {
-        if (!Data.Player.IsChallengeDone)
+        if (!Data.User.IsChallengeDone)
         {
             // LevelNumber doubles as a flag read by DelayBack: 0 opens the team view, 1 goes home.
             LevelManager.LevelNumber = 0;
@@ -109,7 +109,7 @@ public class ChallengeUI
     {
         mGo.SetActive(true);
         // ChallengeDay indexes DayItems directly and must be below the number of day children.
-        DayItem dayItem = DayItems[Data.Player.ChallengeDay];
+        DayItem dayItem = DayItems[Data.User.ChallengeDay];
         FlyToTarget(dayItem);
     }
     private void FlyToTarget(DayItem item)
@@ -185,7 +185,7 @@ public class ChallengeUI
             UI.Find("Icon").GetComponent<UISprite>().spriteName = "Item_" + Reward.Type;
             UI.Find("Icon/Value").GetComponent<UILabel>().text = "+ " + GHTool.ShowDoubleInShortString(Reward.Value);
 
-            Data.UserInfo Player = Data.Player;
+            Data.UserInfo Player = Data.User;
             GameObject Mask = UI.Find("Mask").gameObject;
             // Today's slot gets an outline and is masked only once done; earlier days are always
             // masked and later ones never.

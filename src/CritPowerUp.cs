@@ -8,13 +8,13 @@ public class CritPowerUp : Skill
 {
     public override void StartSkill()
     {
-        PlayerManager.Cfg.CritPower += Info.Param;
+        PlayerManager.Info.CritDamage += Info.Param;
         PlayerCtl.Instance.CritPowerUp.SetActive(true);
     }
 
     public override void EndSkill()
     {
-        PlayerManager.Cfg.CritPower -= Info.Param;
+        PlayerManager.Info.CritDamage -= Info.Param;
         PlayerCtl.Instance.CritPowerUp.SetActive(false);
     }
 }

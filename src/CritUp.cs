@@ -8,13 +8,13 @@ public class CritUp : Skill
 
     public override void StartSkill()
     {
-        PlayerManager.Cfg.Crit += (int)Info.Param;
+        PlayerManager.Info.Crit += (int)Info.Param;
         PlayerCtl.Instance.CritUp.SetActive(true);
     }
 
     public override void EndSkill()
     {
-        PlayerManager.Cfg.Crit -= (int)Info.Param;
+        PlayerManager.Info.Crit -= (int)Info.Param;
         PlayerCtl.Instance.CritUp.SetActive(false);
     }
 }

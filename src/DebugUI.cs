@@ -55,7 +55,7 @@ public class DebugUI
         // 动画调试条
         AnimBars[0] = new AnimationBar(UI.Find("Animation"), GameObject.Find("LiYa").GetComponent<SkeletonAnimation>());
         Transform animRoot = ui.Find("Anims");
-        HeroAI[] arr = HeroManager.Instance.HeroAnim;
+        HeroAI[] arr = HeroManager._Instance.Players;
         for (int i = 0; i < animRoot.childCount; i++)
         {
             // Rows with no matching hero are hidden and keep a null slot, which ShowUI skips.
@@ -130,18 +130,18 @@ public class DebugUI
     {
         // Resets the saved data, nulls every static cache so each manager reloads on its next
         // Init, and then reloads the Load scene.
-        Data.Data data = Data.Data.Empty();
+        Data.SaveData data = Data.SaveData.Empty();
         Data.DataCenter.StaticData = data.StatData;
         Data.DataCenter.Setting = data.SettingData;
         LevelManager.LevelNumber = 1;
-        ShopManager.Shops = null;
+        ShopManager.ShopData = null;
         EvolutionManager.EvoData = null;
         LevelManager.LevelList = null;
         EquipManager.EquipList = null;
-        HeroManager.hsd = null;
-        HeroManager.hiredData = null;
-        PlayerManager.heroInfo = null;
-        PlayerManager.CurrentInfo = null;
+        HeroManager.All = null;
+        HeroManager.Heroes = null;
+        PlayerManager.Data = null;
+        PlayerManager.Info = null;
         TaskManager.TaskData = null;
         RankManager.Ranks = null;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Load");
@@ -180,13 +180,13 @@ public class DebugUI
                 AnimBars[i].ShowUI();
         }
         //显示伤害值
-        PlayerInfo pinfo = PlayerManager.CurrentInfo;
+        PlayerInfo pinfo = PlayerManager.Info;
         if (pinfo == null) return;
 
         LabState.text = string.Format("伤害:{0}\n暴击率:{1}%\n暴击伤害:{2}x"
-            , GHTool.ShowDoubleInShortString(pinfo.NoCrit)
-            , pinfo.CritChance
-            , pinfo.CritHarm);
+            , GHTool.ShowDoubleInShortString(pinfo.AD)
+            , pinfo.Crit
+            , pinfo.CritDamage);
     }
 
     void UpdateFPS()
@@ -248,8 +248,8 @@ public class DebugUI
             }
             else
             {
-                float timing = Info.Time / Info.Interval;
-                LabAnim.text = string.Format("{0:f2}s", Info.Time);
+                float timing = Info.cd / Info.During;
+                LabAnim.text = string.Format("{0:f2}s", Info.cd);
                 SpriteAnim.fillAmount = timing;
             }
         }

@@ -1,4 +1,3 @@
-using Data;
 using UnityEngine;
 
 //技能描述界面

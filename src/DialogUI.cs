@@ -1,4 +1,3 @@
-using Data;
 using UnityEngine;
 
 //主界面弹框功能
@@ -64,7 +63,7 @@ public class DialogUI
     }
 
     //单个按钮的提示框
-    public void ShowMessage(string text, EventDelegate.Callback callback)
+    public void ShowMessage(string text, EventDelegate.Callback callback = null)
     {
         Text.text = text;
         BtnOk.SetActive(true);
@@ -83,7 +82,7 @@ public class DialogUI
         ShowUI(true);
     }
 
-    public void ShowDialog(string text, EventDelegate.Callback callback_yes, EventDelegate.Callback callback_no)
+    public void ShowDialog(string text, EventDelegate.Callback callback_yes, EventDelegate.Callback callback_no = null)
     {
         Text.text = text;
         BtnOk.SetActive(false);

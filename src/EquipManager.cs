@@ -158,7 +158,7 @@ public class EquipManager : MonoBehaviour
     public static void MatchPlayer(PlayerInfo player)
     {
         // Cleared first so slots emptied since the last match do not keep stale items.
-        player.Teams = player.Boots = player.Hat = player.Weapon = null;
+        player.Chest = player.Shoe = player.Hat = player.Weapon = null;
         for (int i = 0; i < EquipsUesd.Count; i++)
         {
             Equip n = EquipsUesd[i];
@@ -170,13 +170,13 @@ public class EquipManager : MonoBehaviour
                         player.Weapon = n;
                         break;
                     case EquipType.Chest:
-                        player.Teams = n;
+                        player.Chest = n;
                         break;
                     case EquipType.Hat:
                         player.Hat = n;
                         break;
                     case EquipType.Shoe:
-                        player.Boots = n;
+                        player.Shoe = n;
                         break;
                 }
             }
@@ -192,23 +192,23 @@ public class EquipManager : MonoBehaviour
         {
             Equip(player, player.Weapon.Level);
         }
-        if (player.Teams != null)
+        if (player.Chest != null)
         {
-            Equip(player, player.Teams.Level);
+            Equip(player, player.Chest.Level);
         }
         if (player.Hat != null)
         {
             Equip(player, player.Hat.Level);
         }
-        if (player.Boots != null)
+        if (player.Shoe != null)
         {
-            Equip(player, player.Boots.Level);
+            Equip(player, player.Shoe.Level);
         }
         // The suit bonus needs all four slots filled; it is SuitParam scaled by the player's suit
         // level.
-        if (player.Weapon != null && player.Teams != null && player.Hat != null && player.Boots != null)
+        if (player.Weapon != null && player.Chest != null && player.Hat != null && player.Shoe != null)
         {
-            Equip(player, Config.Instance.SuitParam * player.SuitLv());
+            Equip(player, Config.Instance.SuitParam * player.EquipRate());
         }
         for (int i = 0; i < ArtifactList.Count; i++)
         {
@@ -225,43 +225,43 @@ public class EquipManager : MonoBehaviour
     {
         if (level.Damge > 0)
         {
-            player.Addition.Damage += level.Damge;
+            player.State.Damage += level.Damge;
         }
         if (level.DamageIncrease > 0)
         {
-            player.Addition.DamageIncrease += level.DamageIncrease;
+            player.State.DamageIncrease += level.DamageIncrease;
         }
         if (level.Crit > 0)
         {
-            player.Addition.Crit += level.Crit;
+            player.State.Crit += level.Crit;
         }
         if (level.CritDamage > 0)
         {
-            player.Addition.CritDamage += level.CritDamage;
+            player.State.CritDamage += level.CritDamage;
         }
         if (level.BossDMG > 0)
         {
-            player.Addition.BossDMG += level.BossDMG;
+            player.State.BossDMG += level.BossDMG;
         }
         if (level.SkillCD > 0)
         {
-            player.Addition.SkillCD += level.SkillCD;
+            player.State.SkillCD += level.SkillCD;
         }
         if (level.SkillDuring > 0)
         {
-            player.Addition.SkillDuring += level.SkillDuring;
+            player.State.SkillDuring += level.SkillDuring;
         }
         if (level.GoldIncrease > 0)
         {
-            player.Addition.GoldIncrease += level.GoldIncrease;
+            player.State.GoldIncrease += level.GoldIncrease;
         }
         if (level.ChipIncrease > 0)
         {
-            player.Addition.ChipIncrease += level.ChipIncrease;
+            player.State.ChipIncrease += level.ChipIncrease;
         }
         if (level.SoulIncrease > 0)
         {
-            player.Addition.SoulIncrease += level.SoulIncrease;
+            player.State.SoulIncrease += level.SoulIncrease;
         }
     }
 
@@ -271,8 +271,8 @@ public class EquipManager : MonoBehaviour
     /// </summary>
     public static void MatchHero(HeroInfo hero)
     {
-        hero.Teams = hero.Weapon = hero.Hat = hero.Boots = null;
-        int ownerID = hero.HID + 1;
+        hero.Chest = hero.Weapon = hero.Hat = hero.Shoe = null;
+        int ownerID = hero.ID + 1;
         for (int i = 0; i < EquipsUesd.Count; i++)
         {
             Equip n = EquipsUesd[i];
@@ -285,16 +285,16 @@ public class EquipManager : MonoBehaviour
                         Equip(hero, hero.Weapon.Level);
                         break;
                     case EquipType.Chest:
-                        hero.Teams = n;
-                        Equip(hero, hero.Teams.Level);
+                        hero.Chest = n;
+                        Equip(hero, hero.Chest.Level);
                         break;
                     case EquipType.Hat:
                         hero.Hat = n;
                         Equip(hero, hero.Hat.Level);
                         break;
                     case EquipType.Shoe:
-                        hero.Boots = n;
-                        Equip(hero, hero.Boots.Level);
+                        hero.Shoe = n;
+                        Equip(hero, hero.Shoe.Level);
                         break;
                 }
             }
@@ -307,21 +307,21 @@ public class EquipManager : MonoBehaviour
         {
             Equip(hero, hero.Weapon.Level);
         }
-        if (hero.Teams != null)
+        if (hero.Chest != null)
         {
-            Equip(hero, hero.Teams.Level);
+            Equip(hero, hero.Chest.Level);
         }
         if (hero.Hat != null)
         {
             Equip(hero, hero.Hat.Level);
         }
-        if (hero.Boots != null)
+        if (hero.Shoe != null)
         {
-            Equip(hero, hero.Boots.Level);
+            Equip(hero, hero.Shoe.Level);
         }
-        if (hero.Weapon != null && hero.Teams != null && hero.Hat != null && hero.Boots != null)
+        if (hero.Weapon != null && hero.Chest != null && hero.Hat != null && hero.Shoe != null)
         {
-            Equip(hero, Config.Instance.SuitParam * hero.SuitLv());
+            Equip(hero, Config.Instance.SuitParam * hero.EquipPercent());
         }
     }
 
@@ -333,31 +333,31 @@ public class EquipManager : MonoBehaviour
     {
         if (level.Damge > 0)
         {
-            hero.Damages.Damage += level.Damge;
+            hero.HeroState.Damage += level.Damge;
         }
         if (level.TeamDMG > 0)
         {
-            hero.Damages.DamageIncrease += level.TeamDMG;
+            hero.HeroState.DamageIncrease += level.TeamDMG;
         }
         if (level.TeamSpeed > 0)
         {
-            hero.Damages.SpeedUp += level.TeamSpeed;
+            hero.HeroState.SpeedUp += level.TeamSpeed;
         }
         if (level.BossDMG > 0)
         {
-            hero.Damages.BossDMG += level.BossDMG;
+            hero.HeroState.BossDMG += level.BossDMG;
         }
         if (level.GoldIncrease > 0)
         {
-            hero.Additions.GoldIncrease += level.GoldIncrease;
+            hero.PlayerState.GoldIncrease += level.GoldIncrease;
         }
         if (level.SoulIncrease > 0)
         {
-            hero.Additions.SoulIncrease += level.SoulIncrease;
+            hero.PlayerState.SoulIncrease += level.SoulIncrease;
         }
         if (level.ChipIncrease > 0)
         {
-            hero.Additions.ChipIncrease += level.ChipIncrease;
+            hero.PlayerState.ChipIncrease += level.ChipIncrease;
         }
     }
 }

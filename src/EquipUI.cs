@@ -209,7 +209,7 @@ public class EquipUI
     public void ShowUI()
     {
         if (!mGo.activeSelf) return;
-        Data.UserInfo data = Data.Current;
+        Data.UserInfo data = Data.User;
         // Equal counts unlock the button. For example, 120 chips against a cost of 120 enables it.
         if (data.Chip >= LvUpCost)
         {
@@ -483,11 +483,11 @@ public class EquipUI
         // Player takes priority. One of Player or Hero must be non-null here.
         if (Player != null)
         {
-            param = Config.Instance.SuitParam * Player.GetSuitCount();
+            param = Config.Instance.SuitParam * Player.EquipRate();
         }
         else
         {
-            param = Config.Instance.SuitParam * Hero.GetSuitCount();
+            param = Config.Instance.SuitParam * Hero.EquipPercent();
         }
 
         var result = string.Empty;
@@ -953,7 +953,7 @@ public class EquipUI
         if ((Method == 1) || (Method == 3))
         {
             EquipManager.EquipsBag.Remove(TargetEquip);
-            Data.Current.Chip += TargetEquip.Level.Worth;
+            Data.User.Chip += TargetEquip.Level.Worth;
             Main.ResetEquipList(Method);
             ShowUI(false);
         }
@@ -975,7 +975,7 @@ public class EquipUI
                     break;
             }
             EquipManager.EquipsUesd.Remove(TargetEquip);
-            Data.Current.Chip += TargetEquip.Level.Worth;
+            Data.User.Chip += TargetEquip.Level.Worth;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
             ShowUI(false);
@@ -998,7 +998,7 @@ public class EquipUI
                     break;
             }
             EquipManager.EquipsUesd.Remove(TargetEquip);
-            Data.Current.Chip += TargetEquip.Level.Worth;
+            Data.User.Chip += TargetEquip.Level.Worth;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
             ShowUI(false);

@@ -40,18 +40,18 @@ public class EvolutionManager : MonoBehaviour
         // Rewards are taken from EvolutionNext before it is recomputed below.
         user.Chip += EvolutionNext.Chip;
         user.Diamond += EvolutionNext.Diamond;
-        user.Stage = 1;
-        user.SkillLvs = new int[7];
-        user.HeroLvs = new int[20];
-        user.PlayerLv = 1;
+        user.Level = 1;
+        user.SkillHex = new int[7];
+        user.HeroLevels = new int[20];
+        user.DamageLv = 0;
         user.Gold = 0;
         user.Unlocked.Clear();
 
         // Worn gear returns to the bag and battle data is dropped so it is rebuilt from the reset
         // state.
         EquipManager.ClearUsed();
-        PlayerManager.PlayerBattle = null;
-        HeroManager.HeroBattle = null;
+        PlayerManager.Info = null;
+        HeroManager.Heroes = null;
 
         if (Data.User.EvolutionLv > 0)
         {

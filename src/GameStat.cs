@@ -1,4 +1,4 @@
-using Data;
+using static Data;
 using UnityEngine;
 
 /// <summary>

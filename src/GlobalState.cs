@@ -7,7 +7,7 @@ public class GlobalState {
 	public static AddState TeamState = new AddState( AddState.StateType.Global );
 
 	public static void UpdateState () {
-		PlayerManager.UpdatePlayer();
+		PlayerManager.ResetAddPro();
 		HeroManager.UpdateHeroes();
 		ApplyGlobalState();
 	}
@@ -65,19 +65,19 @@ public class GlobalState {
 	public static void ApplyState ( PlayerInfo player ) {
 		// 玩家伤害
 		if ( PlayerState.Damage > 0 ) {
-			player.damage += PlayerState.Damage;
+			player.AD += PlayerState.Damage;
 		}
 		if ( PlayerState.DamageIncrease > 0 ) {
-			player.damage += player.damage * PlayerState.DamageIncrease;
+			player.AD += player.AD * PlayerState.DamageIncrease;
 		}
 		if ( PlayerState.Crit > 0 ) {
-			player.crit += (int) Mathf.Ceil( PlayerState.Crit * 100 );
+			player.Crit += (int) Mathf.Ceil( PlayerState.Crit * 100 );
 		}
 		if ( PlayerState.CritDamage > 0 ) {
-			player.critDamage += PlayerState.CritDamage;
+			player.CritDamage += PlayerState.CritDamage;
 		}
 		if ( PlayerState.BossDMG > 0 ) {
-			player.dmgBoss += PlayerState.BossDMG;
+			player.BossDamage += PlayerState.BossDMG;
 		}
 	}
 

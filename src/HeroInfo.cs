@@ -25,10 +25,10 @@ public class HeroInfo {
 
 	public HeroData Data;
 
-	public Equip EquipWeapon;
-	public Equip EquipClothes;
-	public Equip EquipShoes;
-	public Equip EquipRelic;
+	public Equip Weapon;
+	public Equip Chest;
+	public Equip Shoe;
+	public Equip Hat;
 
 	public List<HeroSkill> Skills = new List<HeroSkill>();
 
@@ -58,16 +58,16 @@ public class HeroInfo {
 
 	public int EquipCount () {
 		int count = 0;
-		if ( EquipWeapon != null ) {
+		if ( Weapon != null ) {
 			count++;
 		}
-		if ( EquipClothes != null ) {
+		if ( Chest != null ) {
 			count++;
 		}
-		if ( EquipShoes != null ) {
+		if ( Shoe != null ) {
 			count++;
 		}
-		if ( EquipRelic != null ) {
+		if ( Hat != null ) {
 			count++;
 		}
 		return count;
@@ -79,40 +79,40 @@ public class HeroInfo {
 		Global.SetSkill( skill );
 	}
 	public void SkillUp () {
-		if ( EquipWeapon != null ) {
-			HeroState.SetEquip( EquipWeapon );
-			Global.SetEquip( EquipWeapon );
+		if ( Weapon != null ) {
+			HeroState.SetEquip( Weapon );
+			Global.SetEquip( Weapon );
 		}
 
-		if ( EquipClothes != null ) {
-			HeroState.SetEquip( EquipClothes );
-			Global.SetEquip( EquipClothes );
+		if ( Chest != null ) {
+			HeroState.SetEquip( Chest );
+			Global.SetEquip( Chest );
 		}
 
-		if ( EquipShoes != null ) {
-			HeroState.SetEquip( EquipShoes );
-			Global.SetEquip( EquipShoes );
+		if ( Shoe != null ) {
+			HeroState.SetEquip( Shoe );
+			Global.SetEquip( Shoe );
 		}
 
-		if ( EquipRelic != null ) {
-			HeroState.SetEquip( EquipRelic );
-			Global.SetEquip( EquipRelic );
+		if ( Hat != null ) {
+			HeroState.SetEquip( Hat );
+			Global.SetEquip( Hat );
 		}
 	}
 
 	public float EquipPercent () {
 		int count = 0;
-		if ( EquipWeapon != null ) {
-			count += EquipWeapon.Lv + 1;
+		if ( Weapon != null ) {
+			count += Weapon.Lv + 1;
 		}
-		if ( EquipClothes != null ) {
-			count += EquipClothes.Lv + 1;
+		if ( Chest != null ) {
+			count += Chest.Lv + 1;
 		}
-		if ( EquipShoes != null ) {
-			count += EquipShoes.Lv + 1;
+		if ( Shoe != null ) {
+			count += Shoe.Lv + 1;
 		}
-		if ( EquipRelic != null ) {
-			count += EquipRelic.Lv + 1;
+		if ( Hat != null ) {
+			count += Hat.Lv + 1;
 		}
 
 		return count / 20.0f;

@@ -25,7 +25,7 @@ public class LoadUI : MonoBehaviour
         Bar = UI.Find("Loading/LoadBar/Bar").GetComponent<UISprite>();
         Label = UI.Find("Loading/LoadBar/Value").GetComponent<UILabel>();
         PlayerName = UI.Find("EnterName/PlayerName").GetComponent<UIInput>();
-        PlayerName.value = Data.Player.Name;
+        PlayerName.value = Data.User.Name;
 
         UI.Find("Loading").GetComponent<UILabel>().text = Internation.GetProperty("TxtLoading");
         UI.Find("EnterName/Name").GetComponent<UILabel>().text = Internation.GetProperty("TxtEnterName");
@@ -42,10 +42,10 @@ public class LoadUI : MonoBehaviour
         // An empty name is ignored, so the button does nothing until something is typed.
         if (PlayerName.value.Length > 0)
         {
-            Data.Player.Name = PlayerName.value;
+            Data.User.Name = PlayerName.value;
             // A player who has not finished the guide goes straight into the game scene instead of
             // the menu.
-            if (!Data.Player.IsGuideFinished)
+            if (!Data.User.FirstGameGuided)
             {
                 SceneManager.LoadSceneAsync("Game");
             }
@@ -97,7 +97,7 @@ public class LoadUI : MonoBehaviour
 
         // With no stored name the default is filled in for editing; otherwise the game starts
         // without showing the name panel.
-        if (Data.Player.Name == string.Empty)
+        if (Data.User.Name == string.Empty)
         {
             PlayerName.value = Internation.GetProperty("PlayerName");
 
@@ -136,7 +136,7 @@ public class LoadUI : MonoBehaviour
                 HeroManager.Init();
                 break;
             case 70:
-                PlayerManager.Init();
+                PlayerManager.LoadGlobal();
                 break;
             case 80:
                 TaskManager.Init();

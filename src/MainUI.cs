@@ -41,7 +41,7 @@ public class MainUI : MonoBehaviour
 
         LevelManager.Init();
         // CurLevel counts from 1 while LoadLevel takes a zero-based index.
-        Level = LevelManager.LoadLevel(Data.User.CurLevel - 1);
+        Level = LevelManager.LoadLevel(Data.User.Level - 1);
 
         HomeUI = new HomeUI(UI.Find("Home"), this);
         PlayerUI = new PlayerUI(UI.Find("Player"), this);
@@ -117,8 +117,8 @@ public class MainUI : MonoBehaviour
         Diamond.text = user.Diamond.ToString();
 
         // The share button is dimmed once the user has shared.
-        ShareIcon.color = user.IsShared ? Color.gray : Color.white;
-        ShareCount.color = user.IsShared ? Color.gray : Color.white;
+        ShareIcon.color = user.ShareToday ? Color.gray : Color.white;
+        ShareCount.color = user.ShareToday ? Color.gray : Color.white;
     }
 
     #region ReWrite

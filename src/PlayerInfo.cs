@@ -43,19 +43,19 @@ public class PlayerInfo
     /// <summary>
     /// 头盔
     /// </summary>
-    public Equip HelmetEquip;
+    public Equip Hat;
     /// <summary>
     /// 靴子
     /// </summary>
-    public Equip BootsEquip;
+    public Equip Shoe;
     /// <summary>
     /// 匕首
     /// </summary>
-    public Equip SwordEquip;
+    public Equip Weapon;
     /// <summary>
     /// 项链
     /// </summary>
-    public Equip NecklaceEquip;
+    public Equip Chest;
     /// <summary>
     /// 技能列表
     /// </summary>
@@ -83,25 +83,25 @@ public class PlayerInfo
     public void ApplyEquip()
     {
         // Missing slots are skipped, and the same equipment goes into both states.
-        if (HelmetEquip != null)
+        if (Hat != null)
         {
-            State.SetEquip(HelmetEquip);
-            StateEquip.SetEquip(HelmetEquip);
+            State.SetEquip(Hat);
+            StateEquip.SetEquip(Hat);
         }
-        if (BootsEquip != null)
+        if (Shoe != null)
         {
-            State.SetEquip(BootsEquip);
-            StateEquip.SetEquip(BootsEquip);
+            State.SetEquip(Shoe);
+            StateEquip.SetEquip(Shoe);
         }
-        if (SwordEquip != null)
+        if (Weapon != null)
         {
-            State.SetEquip(SwordEquip);
-            StateEquip.SetEquip(SwordEquip);
+            State.SetEquip(Weapon);
+            StateEquip.SetEquip(Weapon);
         }
-        if (NecklaceEquip != null)
+        if (Chest != null)
         {
-            State.SetEquip(NecklaceEquip);
-            StateEquip.SetEquip(NecklaceEquip);
+            State.SetEquip(Chest);
+            StateEquip.SetEquip(Chest);
         }
     }
 
@@ -112,21 +112,21 @@ public class PlayerInfo
     {
         // Each worn piece adds its level plus one, so a level 0 piece still counts 1.
         int total = 0;
-        if (HelmetEquip != null)
+        if (Hat != null)
         {
-            total += HelmetEquip.Lv + 1;
+            total += Hat.Lv + 1;
         }
-        if (BootsEquip != null)
+        if (Shoe != null)
         {
-            total += BootsEquip.Lv + 1;
+            total += Shoe.Lv + 1;
         }
-        if (SwordEquip != null)
+        if (Weapon != null)
         {
-            total += SwordEquip.Lv + 1;
+            total += Weapon.Lv + 1;
         }
-        if (NecklaceEquip != null)
+        if (Chest != null)
         {
-            total += NecklaceEquip.Lv + 1;
+            total += Chest.Lv + 1;
         }
         // With all four pieces at level 4, total is 20 and the rate is 1.0.
         return total / 20f;

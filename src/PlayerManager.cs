@@ -151,7 +151,7 @@ public class PlayerManager : MonoBehaviour {
             UserInfo.Gold = golds;
             GlobalState.UpdateState();
             GameStat.LevelUp(temp);
-            HeroManager.Refresh();
+            HeroManager.UnlockByLevel();
         }
         return temp > 0;
     }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Data;
+using static Data;
 using UnityEngine.SceneManagement;
 
 using System.Text;
@@ -55,7 +55,7 @@ public class PlayerUI
 
     public PlayerUI(Transform ui, MainUI main)
     {
-        PlayInfo = PlayerManager.Instance;
+        PlayInfo = PlayerManager.Info;
         UI = ui;
         mGo = UI.gameObject;
         Main = main;
@@ -130,7 +130,7 @@ public class PlayerUI
         };
 
         // Skill
-        List<SkillInfo> infos = PlayInfo.SkillInfos;
+        List<SkillInfo> infos = PlayInfo.Skills;
         SkillItems = new SKillItemUI[7];
         Transform list = UI.Find("ListPanel/SkillList/ScrollView/Center");
         // Rows 0 to 5 assume SkillInfos holds at least 6 entries; fewer would throw here.
@@ -188,7 +188,7 @@ public class PlayerUI
             Anim.Play("Show");
             // After closing, start the unlock-hero guide only when the guide is not skipped and
             // the first unlock index is above zero.
-            if (!UserData.Instance.shouldPassGuide() && UserData.Instance.UnlockIndex[0] > 0)
+            if (!Data.User.UnlockHeroGuided && Data.User.HeroLevels[0] > 0)
             {
                 GuideManager.Instance.BeginGuide(Guide.GuideType.UnlockHero);
             }
@@ -241,11 +241,11 @@ public class PlayerUI
 
         // 设置主页面上的装备
         // upper one
-        EquipItems[0].ShowUI(PlayInfo.CurrentWeapon);
-        EquipItems[1].ShowUI(PlayInfo.CurrentArmor);
-        EquipItems[2].ShowUI(PlayInfo.CurrentShoe);
-        EquipItems[3].ShowUI(PlayInfo.CurrentRing);
-        LabDMG.text = string.Format("DGM:{0}", PlayInfo.TotalDMG.ShowDoubleInShortString()); // main page dmg
+        EquipItems[0].ShowUI(PlayInfo.Weapon);
+        EquipItems[1].ShowUI(PlayInfo.Chest);
+        EquipItems[2].ShowUI(PlayInfo.Shoe);
+        EquipItems[3].ShowUI(PlayInfo.Hat);
+        LabDMG.text = string.Format("DGM:{0}", PlayInfo.AD.ShowDoubleInShortString()); // main page dmg
     }
 
     // replace coroutines
@@ -253,10 +253,10 @@ public class PlayerUI
     {
         if (!mGo.activeSelf) return;
 
-        UserInfo info = UserData.Instance;
+        UserInfo info = Data.User;
 
         // level up btn
-        if (info.miBank >= LvUpGold)
+        if (info.Gold >= LvUpGold)
         {
             BtnLv.spriteName = "Btn_2";
             BtnLvCollider.enabled = true;
@@ -282,34 +282,34 @@ public class PlayerUI
                 ArtifactItems[i].ShowUI();
             }
         }
-        NewEquip.SetActive(info.NewEquip);
-        NewArtifact.SetActive(info.NewArtifact);
+        NewEquip.SetActive(info.HasNewEquip);
+        NewArtifact.SetActive(info.HasNewSkill);
     }
 
     //刷新UI面板上的所有信息
     public void UpdateUI()
     {
-        UserInfo info = UserData.Instance;
+        UserInfo info = Data.User;
         //PlayerUI
-        LabName.text = info.PlayerName;
-        LabDMG.text = string.Format("DGM:{0}", PlayInfo.TotalDMG.ShowDoubleInShortString());
+        LabName.text = info.Name;
+        LabDMG.text = string.Format("DGM:{0}", PlayInfo.AD.ShowDoubleInShortString());
         // The stored level is zero-based; the label shows it plus one, e.g. stored 0 reads "Lv.1".
-        LabLv.text = string.Format("Lv.{0}", info.Lv + 1);
-        LabNextDMG.text = string.Format("+{0} DMG", (PlayerManager.GetLvUpDMG(info.Lv)).ShowDoubleInShortString());
-        LvUpGold = PlayerManager.GetLvUpGold(1);
+        LabLv.text = string.Format("Lv.{0}", info.DamageLv + 1);
+        LabNextDMG.text = string.Format("+{0} DMG", (PlayerManager.NeedGold(info.DamageLv)).ShowDoubleInShortString());
+        LvUpGold = PlayerManager.ComputeMultipleGold(1);
         LabLv1Gold.text = LvUpGold.ShowDoubleInShortString();
         // Prices for the x10 and x100 buttons are computed only while their cost labels are
         // active, avoiding work for hidden buttons.
         if (LabLv10Gold.gameObject.activeSelf)
-            LabLv10Gold.text = PlayerManager.GetLvUpGold(10).ShowDoubleInShortString();
+            LabLv10Gold.text = PlayerManager.ComputeMultipleGold(10).ShowDoubleInShortString();
         if (LabLv100Gold.gameObject.activeSelf)
-            LabLv100Gold.text = PlayerManager.GetLvUpGold(100).ShowDoubleInShortString();
+            LabLv100Gold.text = PlayerManager.ComputeMultipleGold(100).ShowDoubleInShortString();
 
         // evolution crown
-        if (info.Evolution < 6)
+        if (info.EvolutionLv < 6)
         {
             for (int i = 0; i < Crowns.Length; ++i)
-                Crowns[i].SetActive(i + 1 <= info.Evolution);
+                Crowns[i].SetActive(i + 1 <= info.EvolutionLv);
             EvolutionCount.gameObject.SetActive(false);
         }
         else
@@ -318,7 +318,7 @@ public class PlayerUI
             for (int i = 1; i < Crowns.Length; ++i)
                 Crowns[i].SetActive(false);
             EvolutionCount.gameObject.SetActive(true);
-            EvolutionCount.text = string.Format("x {0}", info.Evolution);
+            EvolutionCount.text = string.Format("x {0}", info.EvolutionLv);
         }
 
         // Skills update
@@ -351,9 +351,9 @@ public class PlayerUI
 
             // NewState
             if (EquipList.activeSelf)
-                UserData.Instance.NewEquip = false;
+                Data.User.HasNewEquip = false;
             if (ArtifactList.activeSelf)
-                UserData.Instance.NewArtifact = false;
+                Data.User.HasNewSkill = false;
 
         }
     }
@@ -361,11 +361,11 @@ public class PlayerUI
     // LevelUp
     private void LevelUp(int level)
     {
-        if (PlayerManager.LevelUp(level))
+        if (PlayerManager.LevelUpProperty(level))
         {
             // The multi-level buttons are shown from the number of levels currently affordable:
             // x10 at 10 or more, x100 at 20 or more.
-            int maxup = PlayerManager.GetCanUpgradeLevel();
+            int maxup = PlayerManager.GetMaxLvCanLvUp();
             BtnLv10.SetActive(maxup >= 10);
             BtnLv100.SetActive(maxup >= 20);
             UpdateUI();
@@ -436,10 +436,10 @@ public class PlayerUI
 
         public void ShowUI()
         {
-            UserInfo info = UserData.Instance;
+            UserInfo info = Data.User;
             // The upgrade button is enabled only when the hero's displayed level reaches the
             // skill's unlock level and the gold covers its upgrade cost.
-            if (info.Lv + 1 >= Info.Unlock && info.miBank >= Info.UpgradeCost)
+            if (info.DamageLv + 1 >= Info.Unlock && info.Gold >= Info.UpgradeCost)
             {
                 BtnSprite.spriteName = "Btn_2";
                 BtnCollider.enabled = true;
@@ -453,8 +453,8 @@ public class PlayerUI
 
         public void UpdateUI()
         {
-            UserInfo info = UserData.Instance;
-            int level = info.mSkillLevel[Index];
+            UserInfo info = Data.User;
+            int level = info.SkillHex[Index];
 
             //! Skills[0]存储1级的属性，Skills[1]存储2级的属性
             if (Info.Skills != null && level >= Info.Skills.Count - 1) //如果到技能最高级~
@@ -515,11 +515,11 @@ public class PlayerUI
                 EvoDialog.ShowUI(true);
             }
             //升级技能
-            else if (PlayerManager.SkillUpgrade(Index, Info))
+            else if (PlayerManager.LevelUpProperty(Index, Info))
             {
                 // After a successful upgrade, switch Info to the entry for the new level so cost
                 // and parameters match it.
-                int nextlevel = UserData.Instance.mSkillLevel[Index];
+                int nextlevel = Data.User.SkillHex[Index];
                 Info = Info.Skills[nextlevel];
                 UpdateUI();
                 LvUpFx.Play();
@@ -588,7 +588,7 @@ public class PlayerUI
         {
             // An empty slot ignores clicks.
             if (Equip != null)
-                Main.ShowEquip(Equip, PlayerManager.Instance);
+                Main.ShowEquip(Equip, PlayerManager.Info);
         }
     }
 
@@ -642,7 +642,7 @@ public class PlayerUI
         public void ShowEquip(GameObject sender)
         {
             if (Equip != null)
-                Main.ShowEquip(Equip, PlayerManager.Instance);
+                Main.ShowEquip(Equip, PlayerManager.Info);
         }
     }
 
@@ -723,7 +723,7 @@ public class PlayerUI
             Lv.text = string.Format("Lv.{0}", Equip.Lv + 1);
             // Also refreshes the shared damage label on the hero panel, since artifact levels
             // change total damage.
-            LabDMG.text = string.Format("DGM:{0}", PlayerManager.Instance.TotalDMG.ShowDoubleInShortString()); // main page dmg
+            LabDMG.text = string.Format("DGM:{0}", PlayerManager.Info.AD.ShowDoubleInShortString()); // main page dmg
 
             // The upgrade button remains while a further level entry exists; at the last entry the
             // max button replaces it.
@@ -741,9 +741,9 @@ public class PlayerUI
 
         public void ShowUI()
         {
-            UserInfo info = UserData.Instance;
+            UserInfo info = Data.User;
             // Enabled only when the chip balance covers this artifact level's chip cost.
-            if (info.miFragment >= Equip.Level.ChipCost)
+            if (info.Chip >= Equip.Level.ChipCost)
             {
                 BtnLvUp.spriteName = "Btn_2";
                 BtnCollider.enabled = true;

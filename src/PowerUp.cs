@@ -9,7 +9,7 @@ public class PowerUp : Skill
 {
     public override void StartSkill()
     {
-        PlayerManager.Cfg.Power += PlayerManager.Cfg.BasePower * Info.Param;
+        PlayerManager.Info.AD += PlayerManager.Info.AD_DEFAULT * Info.Param;
 
         var skeleton = PlayerCtl.Instance.Weapon;
         skeleton.SetColor(ColorTool.Red);
@@ -17,7 +17,7 @@ public class PowerUp : Skill
     
     public override void EndSkill()
     {
-        PlayerManager.Cfg.Power -= PlayerManager.Cfg.BasePower * Info.Param;
+        PlayerManager.Info.AD -= PlayerManager.Info.AD_DEFAULT * Info.Param;
 
         var skeleton = PlayerCtl.Instance.Weapon;
         skeleton.SetColor(ColorTool.White);

@@ -118,7 +118,7 @@ public class RankManager
 
             // Lv is stored one higher than the saved value. For example, a saved Lv of 4 is stored
             // as 5, the same as in UpdatePlayerRank.
-            Player = new Rank(DeviceID, user.PlayerName, user.Lv + 1, user.St);
+            Player = new Rank(DeviceID, user.Name, user.DamageLv + 1, user.Level);
 
             Ranks.Add(Player);
             Logger.AddQueue("LeanCloud >> 创建玩家排行");
@@ -140,9 +140,9 @@ public class RankManager
         }
 
         Data.UserInfo user = Data.User;
-        Player.Name = user.PlayerName;
-        Player.Lv = user.Lv + 1;
-        Player.Stage = user.St;
+        Player.Name = user.Name;
+        Player.Lv = user.DamageLv + 1;
+        Player.Stage = user.Level;
 
     }
 
@@ -178,7 +178,7 @@ public class RankManager
         {
             // Counts rows with a stage greater than or equal to the local stage. Tied rows
             // therefore rank above the player. With 250 such rows the position becomes 251.
-            AVQuery<AVObject> query = new AVQuery<AVObject>("PlayerRank").WhereGreaterThanOrEqualTo(StageField, Data.User.St);
+            AVQuery<AVObject> query = new AVQuery<AVObject>("PlayerRank").WhereGreaterThanOrEqualTo(StageField, Data.User.Level);
 
             query.CountAsync().ContinueWith(GetRankNum);
         }
@@ -263,7 +263,7 @@ public class RankManager
     /// <summary>
     /// Exit is flagged whether the save succeeded or failed.
     /// </summary>
-    static void SaveCallback(Task t)
+    static void SaveCallback(System.Threading.Tasks.Task t)
     {
         PhoneListener.ExitGame = true;
     }

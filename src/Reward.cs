@@ -1,4 +1,3 @@
-using Data;
 using System.Xml.Serialization;
 
 public class Reward

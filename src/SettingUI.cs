@@ -33,8 +33,8 @@ public class SettingUI
         BtnMusic = UI.Find("Btn_Music").GetComponent<UISprite>();
         MusicIcon = UI.Find("Btn_Music/Icon").gameObject;
 
-        BtnMusic.spriteName = Data.Player.IsMusicOn ? "Btn_2" : "Btn_Music";
-        MusicIcon.SetActive(Data.Player.IsMusicOn);
+        BtnMusic.spriteName = Data.DataCenter.Setting.MusicActive ? "Btn_2" : "Btn_Music";
+        MusicIcon.SetActive(Data.DataCenter.Setting.MusicActive);
 
 
         UIController.RegisteredCallBack(UI.Find("Btn_Music"), SwitchMusic);
@@ -132,11 +132,11 @@ public class SettingUI
     private void SwitchMusic()
     {
         // One toggle drives both music and sound effects, so they are always switched together.
-        Data.Player.IsSoundOn = Data.Player.IsMusicOn = !Data.Player.IsMusicOn;
+        Data.DataCenter.Setting.EffectActive = Data.DataCenter.Setting.MusicActive = !Data.DataCenter.Setting.MusicActive;
         AudioManager.SwitchBGM();
         AudioManager.SwitchSound();
-        BtnMusic.spriteName = Data.Player.IsMusicOn ? "Btn_2" : "Btn_Music";
-        MusicIcon.SetActive(Data.Player.IsMusicOn);
+        BtnMusic.spriteName = Data.DataCenter.Setting.MusicActive ? "Btn_2" : "Btn_Music";
+        MusicIcon.SetActive(Data.DataCenter.Setting.MusicActive);
         // Played after the switch, so the click is heard only when sound has just been turned on.
         AudioManager.Play(AudioList.UI_Clcik);
     }
@@ -260,10 +260,10 @@ public class SettingUI
             AddState playerState = GlobalState.PlayerState;
 
             //==============================Basic Params============================
-            Params[index++].text = string.Format("{0}", Data.Player.PlayerLevel);
-            Params[index++].text = string.Format("{0}%", playerInfo.CriticalRate);
+            Params[index++].text = string.Format("{0}", Data.User.DamageLv + 1);
+            Params[index++].text = string.Format("{0}%", playerInfo.Crit);
             Params[index++].text = string.Format("{0:p1}", playerState.DamageIncrease);
-            Params[index++].text = string.Format("{0:p1}", playerInfo.CriticalDamage);
+            Params[index++].text = string.Format("{0:p1}", playerInfo.CritDamage);
             Params[index++].text = string.Format("{0:p1}", playerState.GoldIncrease);
             Params[index++].text = string.Format("{0:p1}", playerState.ChipIncrease);
             Params[index++].text = string.Format("{0:p1}", playerState.SoulIncrease);
@@ -274,24 +274,24 @@ public class SettingUI
             index += 2;
 
             //=================Data Params==============================
-            Data.Stat temp = Data.Stats;
-            Params[index++].text = string.Format("{0}", temp.MaxStage);
-            Params[index++].text = string.Format("{0}", temp.TotalTaps);
-            Params[index++].text = string.Format("{0}", temp.TotalKills);
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.TotalGold));
-            Params[index++].text = string.Format("{0}", temp.BossKills);
-            Params[index++].text = string.Format("{0}", temp.CriticalHits);
-            Params[index++].text = string.Format("{0}", temp.SkillUses);
-            Params[index++].text = string.Format("{0}", temp.ChestsOpened);
-            Params[index++].text = string.Format("{0}", temp.ChipsCollected);
-            Params[index++].text = string.Format("{0}", temp.SoulsCollected);
-            Params[index++].text = string.Format("{0}", temp.DiamondsCollected);
-            Params[index++].text = string.Format("{0}", temp.Prestiges);
-            Params[index++].text = string.Format("{0}", temp.HeroesUnlocked);
-            Params[index++].text = string.Format("{0}", temp.DaysPlayed);
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.MaxDamage));
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.TotalDamage));
-            Params[index++].text = string.Format("{0}", temp.PlayTime);
+            Data.Stat temp = GameStat.Stats;
+            Params[index++].text = string.Format("{0}", temp.PassLevel);
+            Params[index++].text = string.Format("{0}", temp.Click);
+            Params[index++].text = string.Format("{0}", temp.KillEnemy);
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.GoldCount));
+            Params[index++].text = string.Format("{0}", temp.KillBoss);
+            Params[index++].text = string.Format("{0}", temp.KillGoblin);
+            Params[index++].text = string.Format("{0}", temp.OneKill);
+            Params[index++].text = string.Format("{0}", temp.OfflineReward);
+            Params[index++].text = string.Format("{0}", temp.ChipCount);
+            Params[index++].text = string.Format("{0}", temp.FairyClick);
+            Params[index++].text = string.Format("{0}", temp.DiamondCount);
+            Params[index++].text = string.Format("{0}", temp.Evolution);
+            Params[index++].text = string.Format("{0}", temp.HiredHero);
+            Params[index++].text = string.Format("{0}", temp.GetEquip);
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.DPSMax));
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.AttackCount));
+            Params[index++].text = string.Format("{0}", temp.PlayerLevel);
         }
     }
 

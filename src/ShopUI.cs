@@ -30,7 +30,7 @@ public class ShopUI
         Main = main;
         Anim = UI.GetComponent<Animation>();
 
-        Shopdata = ShopManager.CurrentData;
+        Shopdata = ShopManager.ShopData;
 
         //Gold
         double price = MainUI.Level.EnemyGolds * Shopdata.GoldCount;
@@ -139,7 +139,7 @@ public class ShopUI
         //Check if Btn_BuyGold is Enable.
         if (GoldPanel.activeSelf)//Gold Panel showing
         {
-            if (Data.Player.Diamond >= Shopdata.GoldCost)
+            if (Data.User.Diamond >= Shopdata.GoldCost)
             {
                 BtnBuyGold.spriteName = "Btn_2";
                 BtnColliderGold.enabled = true;
@@ -153,7 +153,7 @@ public class ShopUI
 
         if (ChipPanel.activeSelf)
         {
-            if (Data.Player.Diamond >= Shopdata.ChipCost)
+            if (Data.User.Diamond >= Shopdata.ChipCost)
             {
                 BtnBuyChip.spriteName = "Btn_2";
                 BtnColliderChip.enabled = true;
@@ -174,7 +174,7 @@ public class ShopUI
         // store data each time it opens.
         if (animName == "ShowDiamond")
         {
-            if (ShopManager.IsStoreReady == false)
+            if (ShopManager.CanUse == false)
             {
                 DialogUI.Instance.ShowMessage(Internation.GetProperty("TxtLinkFailed"), null);
                 return;
@@ -211,9 +211,9 @@ public class ShopUI
     private void BuyGold(double gold)
     {
         // Rechecked here since the balance may have changed after the button was enabled.
-        if (Data.Player.Diamond >= Shopdata.GoldCost)
+        if (Data.User.Diamond >= Shopdata.GoldCost)
         {
-            Data.Player.Diamond -= Shopdata.GoldCost;
+            Data.User.Diamond -= Shopdata.GoldCost;
 
             FlyToTarget(PrefabKey.UI.IconGold, UI.Find("Gold/Btn_Buy"), gold);
             AudioManager.Play(AudioList.UI_Clcik);
@@ -222,9 +222,9 @@ public class ShopUI
 
     private void BuyChip()
     {
-        if (Data.Player.Diamond >= Shopdata.ChipCost)
+        if (Data.User.Diamond >= Shopdata.ChipCost)
         {
-            Data.Player.Diamond -= Shopdata.ChipCost;
+            Data.User.Diamond -= Shopdata.ChipCost;
 
             FlyToTarget(PrefabKey.UI.IconChip, UI.Find("Chip/Btn_Buy"), Shopdata.ChipCount);
             AudioManager.Play(AudioList.UI_Clcik);
@@ -234,7 +234,7 @@ public class ShopUI
     private void BuyDiamond(Transform ui, ShopItem item)
     {
         // The icon flight runs only in the success callback.
-        ShopManager.Purchase(item, delegate
+        ShopManager.BuyConsumable(item, delegate
         {
             AudioManager.Play(AudioList.UI_Clcik);
             FlyToTarget(PrefabKey.UI.IconDiamond, ui, item.Count);

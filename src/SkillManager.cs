@@ -17,8 +17,8 @@ public class SkillManager : MonoBehaviour {
         // first frame.
         Instance = this;
         // With no current player info, Skills stays null and Update and OnDestroy do nothing.
-        if (PlayerManager.CurrentInfo != null)
-            Skills = PlayerManager.CurrentInfo.Skill;
+        if (PlayerManager.Info != null)
+            Skills = PlayerManager.Info.Skills;
 
         UsingSkills = new List<Skill>();
     }

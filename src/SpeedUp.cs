@@ -9,13 +9,13 @@ public class SpeedUp : Skill
     public override void StartSkill()
     {
 
-        var heroAIs = HeroManager.Instance.HeroAIs;
+        var heroAIs = HeroManager._Instance.Players;
         foreach (var item in heroAIs)
         {
             HeroInfo heroInfo = item.Info;
-            heroInfo.SpeedOffset += Info.Param;
+            heroInfo.SkillSpeedUp += Info.Param;
             // Derived values must be recalculated after each offset change.
-            heroInfo.CalValue();
+            heroInfo.UpdateSpeed();
         }
 
         PlayerCtl.Instance.SpeedUp.SetActive(true);
@@ -23,12 +23,12 @@ public class SpeedUp : Skill
 
     public override void EndSkill()
     {
-        var heroAIs = HeroManager.Instance.HeroAIs;
+        var heroAIs = HeroManager._Instance.Players;
         foreach (var item in heroAIs)
         {
             HeroInfo heroInfo = item.Info;
-            heroInfo.SpeedOffset -= Info.Param;
-            heroInfo.CalValue();
+            heroInfo.SkillSpeedUp -= Info.Param;
+            heroInfo.UpdateSpeed();
         }
 
         PlayerCtl.Instance.SpeedUp.SetActive(false);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 
 //需要观察显示的条目
 public class TaskManager : MonoBehaviour

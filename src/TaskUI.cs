@@ -109,7 +109,7 @@ public class TaskUI
             UI.localPosition = new Vector3(0, Index * OffsetY, 0);
 
             Task = TaskManager.Tasks[Index];
-            UI.Find("Icon").GetComponent<UISprite>().spriteName = "Task_" + Task.Icon;
+            UI.Find("Icon").GetComponent<UISprite>().spriteName = "Task_" + Task.Type;
             Desc = UI.Find("Desc").GetComponent<UILabel>();
             Count = UI.Find("Btn_Get/Param").GetComponent<UILabel>();
             Progress = UI.Find("Progress").GetComponent<UILabel>();
@@ -133,7 +133,7 @@ public class TaskUI
 
         public void ShowUI()
         {
-            int star = Data.User.Tasks[Index].Star;
+            int star = Data.DataCenter.Tasks[Index].LoopIndex;
             for (int i = 0; i < Stars.Length; i++)
             {
                 // Stars below the user's star count use the lit sprite; a count of 2 lights
@@ -141,7 +141,7 @@ public class TaskUI
                 Stars[i].spriteName = (i < star) ? "Star2" : "Star";
             }
 
-            if (Task.HasGet)
+            if (Task.IsNotice)
             {
                 BtnGet.spriteName = "Btn_Get";
                 BtnBox.enabled = true;
@@ -152,8 +152,8 @@ public class TaskUI
                 BtnBox.enabled = false;
             }
 
-            Progress.text = Task.ShowProgress();
-            Desc.text = Internation.GetProperty(Task.ExChange);
+            Progress.text = Task.GetCountDesc();
+            Desc.text = Internation.GetProperty(Task.Desc);
             Get.text = Internation.GetProperty("TxtGet");
             Count.text = "+ " + Task.Count;
         }
@@ -164,12 +164,12 @@ public class TaskUI
         /// </summary>
         void GetReward()
         {
-            if (Task.HasGet)
+            if (Task.IsNotice)
             {
                 // The fly-in is started before Task is replaced, so the diamond amount passed to
                 // it is the count of the task being claimed.
                 FlyToTarget();
-                Stars[Data.User.Tasks[Index].Star].GetComponent<UIPlayTween>().Play(true);
+                Stars[Data.DataCenter.Tasks[Index].LoopIndex].GetComponent<UIPlayTween>().Play(true);
                 Task = TaskManager.GetReward(Task);
                 AudioManager.Play(AudioList.UI_EquipLvUp, 1f);
                 ShowUI();

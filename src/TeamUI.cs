@@ -25,8 +25,8 @@ public class TeamUI
         Anim = UI.GetComponent<Animation>();
         TotalDPS = UI.Find("TeamList/DPS").GetComponent<UILabel>();
 
-        List<HeroData> _Heros = HeroManager.Heros;
-        List<HeroInfo> _Infos = HeroManager.Infos;
+        List<HeroData> _Heros = HeroManager.All;
+        List<HeroInfo> _Infos = HeroManager.Heroes;
 
         HeroItems = new HeroItem[_Heros.Count];
         Transform ListView = UI.Find("HeroList/ScrollView/Center");
@@ -84,7 +84,7 @@ public class TeamUI
 
     public void UpdateUI()
     {
-        int[] unLockLvs = Data.User.HeroLvs;
+        int[] unLockLvs = Data.User.HeroLevels;
 
         // Heroes unlock in list order: every hero before the first locked one shows fully, that
         // first locked one shows with its lock and unlock level, and all later ones are hidden.
@@ -114,7 +114,7 @@ public class TeamUI
         {
             TeamItems[i].ShowUI();
         }
-        TotalDPS.text = string.Format("DPS:{0}", GHTool.ShowDoubleInShortString(HeroManager.CalcTotalDPS()));
+        TotalDPS.text = string.Format("DPS:{0}", GHTool.ShowDoubleInShortString(HeroManager.TeamDPS()));
     }
 
     public void ShowUI(bool isShow)
@@ -147,7 +147,7 @@ public class TeamUI
     {
         Data.UserInfo user = Data.User;
 
-        if (user.HeroLvs[index] > 0)
+        if (user.HeroLevels[index] > 0)
         {
             if (user.HeroTeam.Contains(index))
             {
@@ -312,9 +312,9 @@ public class TeamUI
                         Icon.SetActive(true);
                         LockObj.SetActive(false);
                         DPSObj.SetActive(true);
-                        DPS.text = GHTool.ShowDoubleInShortString(Info.CalcDPS());
+                        DPS.text = GHTool.ShowDoubleInShortString(Info.DPS());
                         Check.SetActive(Data.User.HeroTeam.Contains(Index));
-                        int EquipLv = Info.CalcEquipLv();
+                        int EquipLv = Info.EquipCount();
                         for (int i = 0; i < EquipPoints.Length; i++)
                         {
                             // Equip level 2 lights the first two of the four points.
@@ -347,7 +347,7 @@ public class TeamUI
         {
             TeamUI = teamUI;
             HeroIndex = heroIndex;
-            Hero = HeroManager.Infos[HeroIndex];
+            Hero = HeroManager.Heroes[HeroIndex];
 
             mGo = PoolManager.GetObject(502);
             UI = mGo.transform;
@@ -356,10 +356,10 @@ public class TeamUI
             UI.localPosition = new Vector3(StartX + i * OffsetX, 0, 0);
             mGo.SetActive(true);
 
-            HeroData hero = HeroManager.Heros[HeroIndex];
+            HeroData hero = HeroManager.All[HeroIndex];
             UI.Find("Icon").GetComponent<UISprite>().spriteName = string.Format("Hero_{0}", (PrefabKey.Hero)hero.ID);
             DPS = UI.Find("DPS/Value").GetComponent<UILabel>();
-            DPS.text = GHTool.ShowDoubleInShortString(Hero.CalcDPS());
+            DPS.text = GHTool.ShowDoubleInShortString(Hero.DPS());
 
             UIEventListener.Get(mGo).onClick = delegate(GameObject sender)
             {
@@ -376,8 +376,8 @@ public class TeamUI
 
         public void ShowUI()
         {
-            DPS.text = GHTool.ShowDoubleInShortString(Hero.CalcDPS());
-            int EquipLv = Hero.CalcEquipLv();
+            DPS.text = GHTool.ShowDoubleInShortString(Hero.DPS());
+            int EquipLv = Hero.EquipCount();
             for (int i = 0; i < EquipPoints.Length; i++)
             {
                 EquipPoints[i].spriteName = (EquipLv > i) ? "HeroEP2" : "HeroEP";

@@ -1,0 +1,99 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// What Unity would load from the three scene files: the root objects with their scripts, in a
+/// start order that works, and the few children whose count or names the code reads. Every other
+/// child is made when the code first looks it up.
+/// </summary>
+public static class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.Register("Load", Load);
+        SceneManager.Register("Menu", Menu);
+        SceneManager.Register("Game", Game);
+    }
+
+    static void Load()
+    {
+        Root("AssetLoader").AddComponent<AssetLoader>();
+        Root("PhoneListener").AddComponent<PhoneListener>();
+        Root("Bmob").AddComponent<Bmob>();
+        Root("ShareSDK").AddComponent<ShareManager>();
+        Root("LoadUI").AddComponent<LoadUI>();
+    }
+
+    static void Menu()
+    {
+        GameObject ui = Root("MainUI");
+        Transform main = ui.transform.Find("Main");
+        main.Find("CutScene").gameObject.AddComponent<CutSceneUI>();
+        main.Find("Guide").gameObject.SetActive(false);
+        main.Find("Offline").gameObject.AddComponent<AnimEvent>();
+        foreach (string panel in new[] { "Player", "Hero", "Team", "Task", "Rank", "Offline", "Challenge", "Setting", "Equip", "Dialog", "Shop" })
+        {
+            main.Find(panel).gameObject.SetActive(false);
+        }
+        Children(main.Find("Challenge/Days"), "Day", 7);
+        Transform languages = main.Find("Setting/Language/Panel/Language/ScrollView/Center");
+        foreach (string language in Enum.GetNames(typeof(Internation.Language)))
+        {
+            languages.Find(language);
+        }
+        ui.AddComponent<GuideManager>();
+        ui.AddComponent<MainUI>();
+    }
+
+    static void Game()
+    {
+        GameObject camera = Root("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.AddComponent<Camera>();
+
+        // The battle area: a tap anywhere on the screen reaches it, behind the fairy.
+        GameObject touch = Root("TouchArea");
+        touch.tag = "Touch";
+        touch.layer = Layer.TouchLayer;
+        touch.transform.position = new Vector3(0, 0, 1);
+        touch.AddComponent<BoxCollider2D>().size = new Vector2(12.8f, 7.2f);
+
+        Root("OneKeyKill");
+        Root("LevelManager").AddComponent<LevelManager>();
+        Root("HeroManager").AddComponent<HeroManager>();
+        Root("SkillManager").AddComponent<SkillManager>();
+
+        GameObject player = Root("LiYa");
+        Children(player.transform, "Trail", 5);
+        player.AddComponent<PlayerCtl>();
+        GameObject avatar = Root("Avatar");
+        Children(avatar.transform, "Trail", 5);
+        avatar.AddComponent<AvatarAI>();
+
+        GameObject ui = Root("MainUI");
+        Transform main = ui.transform.Find("Main");
+        main.Find("CutScene").gameObject.AddComponent<CutSceneUI>();
+        main.Find("Guide").gameObject.SetActive(false);
+        main.Find("Menu").gameObject.AddComponent<AnimEvent>();
+        // The pause menu's clip freezes time at its end (its SetTimeScale event).
+        main.Find("Menu").GetComponent<Animation>().AddClip(new AnimationClip { length = 0.3333f }, "PauseMenu");
+        Children(main.Find("Debug/Anims"), "Hero", 5);
+        ui.AddComponent<GuideManager>();
+        ui.AddComponent<GameUI>();
+    }
+
+    static GameObject Root(string name)
+    {
+        return new GameObject(name);
+    }
+
+    static void Children(Transform parent, string name, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            parent.Find(name + i);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+public enum EquipType
+{
+    Weapon,
+    Chest,
+    Hat,
+    Shoe,
+    Artifact
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by PlayerUI after a hero level-up.
+/// </summary>
+public delegate void HeroLvUpEvent();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by Internation.ChangeLanguage so every open panel rewrites its texts.
+/// </summary>
+public delegate void InitLanguageEvent();
