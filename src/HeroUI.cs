@@ -113,7 +113,7 @@ public class HeroUI
     /// <summary>
     /// Refreshes every row: lock, level, DPS, skills reached and the one-level cost.
     /// </summary>
-    public void UpdateUI()
+    void UpdateUI()
     {
         for (int i = 0; i < HeroItems.Length; i++)
         {
