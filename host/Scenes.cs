@@ -37,6 +37,8 @@ public static class Scenes
             main.Find(panel).gameObject.SetActive(false);
         }
         Children(main.Find("Challenge/Days"), "Day", 7);
+        // A day's outline is off until ChallengeUI marks today's.
+        for (int i = 0; i < 7; i++) main.Find("Challenge/Days/Day" + i + "/Outline").gameObject.SetActive(false);
         Transform languages = main.Find("Setting/Language/Panel/Language/ScrollView/Center");
         foreach (string language in Enum.GetNames(typeof(Internation.Language)))
         {

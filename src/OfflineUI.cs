@@ -44,7 +44,7 @@ public class OfflineUI
 		var time = DateTimeExt.GetReally(DateTime.Now);
 		// A new day of year refills the video chest count; comparing only DayOfYear means a gap of
 		// exactly a year doesn't refill it.
-		if (time.DayOfYear != oldTime.DayOfYear)
+		if (data.OfflineTicks > 0 && time.DayOfYear != oldTime.DayOfYear)
 		{
 			data.VideoCount = Config.Instance.VideoMax;
 		}

@@ -141,7 +141,7 @@ public class TaskUI
                 Stars[i].spriteName = (i < star) ? "Star2" : "Star";
             }
 
-            if (Task.IsNotice)
+            if (Task.IsNotice && Data.DataCenter.Tasks[Index].LoopIndex < 5)
             {
                 BtnGet.spriteName = "Btn_Get";
                 BtnBox.enabled = true;
@@ -155,7 +155,7 @@ public class TaskUI
             Progress.text = Task.GetCountDesc();
             Desc.text = Internation.GetProperty(Task.Desc);
             Get.text = Internation.GetProperty("TxtGet");
-            Count.text = "+ " + Task.Count;
+            Count.text = "+ " + Task.DataIndex;
         }
 
         /// <summary>
@@ -167,7 +167,7 @@ public class TaskUI
             if (Task.IsNotice)
             {
                 // The fly-in is started before Task is replaced, so the diamond amount passed to
-                // it is the count of the task being claimed.
+                // it is the reward of the task being claimed.
                 FlyToTarget();
                 Stars[Data.DataCenter.Tasks[Index].LoopIndex].GetComponent<UIPlayTween>().Play(true);
                 Task = TaskManager.GetReward(Task);
@@ -198,10 +198,10 @@ public class TaskUI
             middle.y += Random.Range(-50f, 50f);
 
             Vector3[] paths = new Vector3[]{start, middle, end};
-            // On arrival iTween calls MainUI.GetDiamond with the task count, which adds the
+            // On arrival iTween calls MainUI.GetDiamond with the task's reward, which adds the
             // diamonds; the add happens 0.7 s after the claim.
             iTween.MoveTo(go, iTween.Hash("path", paths, "time", 0.7f, "easetype", iTween.EaseType.linear, "movetopath", false,
-                    "islocal", true, "oncomplete", "GetDiamond", "oncompletetarget", Main.gameObject, "oncompleteparams", Task.Count));
+                    "islocal", true, "oncomplete", "GetDiamond", "oncompletetarget", Main.gameObject, "oncompleteparams", Task.DataIndex));
         }
     }
 }
