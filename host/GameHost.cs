@@ -37,8 +37,8 @@ public static class GameHost
                 if (go == null || !go.activeInHierarchy) return "not shown: " + arg + "\n";
                 Collider[] colliders = go.GetComponents<Collider>();
                 if (colliders.Length > 0 && !colliders[0].enabled) return "not clickable: " + arg + "\n";
-                if (parts[0] == "click") go.SendMessage("OnClick");
-                else go.SendMessage("OnPress", parts[0] == "press");
+                if (parts[0] == "click") Engine.OnMain(() => go.SendMessage("OnClick"));
+                else Engine.OnMain(() => go.SendMessage("OnPress", parts[0] == "press"));
                 break;
             case "tap":
                 string[] xy = arg.Split(' ');

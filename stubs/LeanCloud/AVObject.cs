@@ -31,6 +31,11 @@ namespace LeanCloud
         // Inserts the row (giving it an objectId) on first save, updates it afterwards.
         public System.Threading.Tasks.Task SaveAsync()
         {
+            return AVStore.Answer(Save);
+        }
+
+        bool Save()
+        {
             Dictionary<string, List<Dictionary<string, object>>> store = AVStore.Load();
             List<Dictionary<string, object>> rows;
             if (!store.TryGetValue(className, out rows))
@@ -55,7 +60,7 @@ namespace LeanCloud
                 row[field.Key] = field.Value;
             }
             AVStore.Save(store);
-            return System.Threading.Tasks.Task.CompletedTask;
+            return true;
         }
 
         internal static AVObject FromRow(string className, Dictionary<string, object> row)

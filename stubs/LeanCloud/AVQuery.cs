@@ -43,6 +43,11 @@ namespace LeanCloud
 
         public System.Threading.Tasks.Task<IEnumerable<T>> FindAsync()
         {
+            return AVStore.Answer(Find);
+        }
+
+        IEnumerable<T> Find()
+        {
             IEnumerable<Dictionary<string, object>> rows = Rows();
             if (orderKey != null)
             {
@@ -53,14 +58,13 @@ namespace LeanCloud
             {
                 rows = rows.Take(limit);
             }
-            List<T> result = rows.Select(r => (T)AVObject.FromRow(className, r)).ToList();
-            return System.Threading.Tasks.Task.FromResult<IEnumerable<T>>(result);
+            return rows.Select(r => (T)AVObject.FromRow(className, r)).ToList();
         }
 
         // Counts every matching row; Limit does not apply, as on the server.
         public System.Threading.Tasks.Task<int> CountAsync()
         {
-            return System.Threading.Tasks.Task.FromResult(Rows().Count());
+            return AVStore.Answer(() => Rows().Count());
         }
 
         IEnumerable<Dictionary<string, object>> Rows()

@@ -9,8 +9,22 @@ namespace LeanCloud
 {
     // Read on every query and written on every save, so rows a person adds to the file show up.
     // Rows should carry an "objectId"; one without it cannot be updated in place.
+    // A file that is not a store (e.g. not JSON) stands for a server that can't be reached.
     internal static class AVStore
     {
+        // The server's answer to a request: its result, or a failed task when it can't be reached.
+        public static System.Threading.Tasks.Task<T> Answer<T>(System.Func<T> request)
+        {
+            try
+            {
+                return System.Threading.Tasks.Task.FromResult(request());
+            }
+            catch (JsonException e)
+            {
+                return System.Threading.Tasks.Task.FromException<T>(e);
+            }
+        }
+
         static string FilePath
         {
             get { return Path.Combine(UnityEngine.Application.persistentDataPath, "leancloud.json"); }

@@ -82,8 +82,14 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             Input.BeginFrame();
+            OnMain(FrameBody);
+        }
+
+        // Runs game code as the player loop does (e.g. NGUI's click on a button), on the main-thread scheduler.
+        public static void OnMain(Action body)
+        {
             scheduler.mainThread = Environment.CurrentManagedThreadId;
-            var task = new Task(FrameBody);
+            var task = new Task(body);
             task.RunSynchronously(scheduler);
             if (task.IsFaulted)
                 ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
@@ -379,8 +385,9 @@ namespace UnityEngine
                         task = queue.Dequeue();
                     }
                     TryExecuteTask(task);
+                    // As on the phone, a failed continuation keeps its exception in its task; it is only logged.
                     if (task.IsFaulted)
-                        ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+                        Debug.Log("A task failed: " + task.Exception.GetBaseException().Message);
                 }
             }
 
