@@ -159,10 +159,10 @@ public class RankManager
         {
             Rank rank = Ranks[i];
 
-            // Both branches assign i + 1, so every row simply gets its list position.
-            if (rank.DeviceID == DeviceID && i < CountLimit)
+            // The player past the top 100 keeps the number QueryRankNum counted.
+            if (rank.DeviceID == DeviceID && i >= CountLimit)
             {
-                rank.Number = i + 1;
+                continue;
             }
             else
             {
