@@ -141,7 +141,7 @@ public class HeroManager : MonoBehaviour {
 
 	public static double GetCostIncrease ( int c, int addLv ) {
 		double gold = 0;
-		int lv = Data.User.HeroLevels[c];
+		int lv = Data.User.HeroLevels[c] - 1;
 		var data = All[c];
 		var list = data.Level_Damage;
 		for( ; lv < list.Count && addLv > 0; lv++, addLv-- )
