@@ -561,9 +561,8 @@ public class EquipUI
         Lv.spriteName = "ItemLv" + TargetEquip.Lv;
         Icon.spriteName = TargetEquip.Icon;
         Name.text = Internation.GetProperty(TargetEquip.Name);
-        // Only the label is updated here. LvUpCost keeps whatever the player view last stored, and
-        // the refresh in ShowUI() uses that value.
-        Cost.text = TargetEquip.Level.ChipCost.ToString();
+        LvUpCost = TargetEquip.Level.ChipCost;
+        Cost.text = LvUpCost.ToString();
         for (var i = 0; i < Stars.Length; i++)
         {
             Stars[i].gameObject.SetActive(TargetEquip.Lv >= i);
@@ -1030,6 +1029,7 @@ public class EquipUI
             }
             EquipManager.EquipsUesd.Remove(TargetEquip);
             EquipManager.EquipsBag.Add(TargetEquip);
+            TargetEquip.Owner = -1;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
             ShowUI(false);
@@ -1053,6 +1053,7 @@ public class EquipUI
             }
             EquipManager.EquipsUesd.Remove(TargetEquip);
             EquipManager.EquipsBag.Add(TargetEquip);
+            TargetEquip.Owner = -1;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
             ShowUI(false);
