@@ -27,6 +27,9 @@ public static class Scenes
 
     static void Menu()
     {
+        // The managers rebuild the player's and heroes' data after an evolution reloads the Menu.
+        Root("HeroManager").AddComponent<HeroManager>();
+        Root("PlayerManager").AddComponent<PlayerManager>();
         GameObject ui = Root("MainUI");
         Transform main = ui.transform.Find("Main");
         main.Find("CutScene").gameObject.AddComponent<CutSceneUI>();
@@ -36,6 +39,7 @@ public static class Scenes
         {
             main.Find(panel).gameObject.SetActive(false);
         }
+        main.Find("Player/Evolute").gameObject.SetActive(false);
         Children(main.Find("Challenge/Days"), "Day", 7);
         Transform languages = main.Find("Setting/Language/Panel/Language/ScrollView/Center");
         foreach (string language in Enum.GetNames(typeof(Internation.Language)))
