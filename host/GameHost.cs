@@ -75,7 +75,10 @@ public static class GameHost
         return "";
     }
 
-    /// <summary>Finds an existing object by its path from the root, without making missing children.</summary>
+    /// <summary>
+    /// Finds an existing object by its path from the root, without making missing children; NAME#N
+    /// is the N-th child of that name (as show prints it).
+    /// </summary>
     public static GameObject Lookup(string path)
     {
         string[] names = path.Split('/');
@@ -92,13 +95,9 @@ public static class GameHost
         {
             Transform parent = found;
             found = null;
-            for (int c = 0; c < parent.childCount; c++)
+            for (int c = 0; c < parent.childCount && found == null; c++)
             {
-                if (parent.GetChild(c).name == names[i])
-                {
-                    found = parent.GetChild(c);
-                    break;
-                }
+                if (Named(parent, c) == names[i]) found = parent.GetChild(c);
             }
         }
         return found == null ? null : found.gameObject;
@@ -121,8 +120,19 @@ public static class GameHost
         }
         for (int i = 0; i < t.childCount; i++)
         {
-            Transform child = t.GetChild(i);
-            Show(child, path + "/" + child.name, sb);
+            Show(t.GetChild(i), path + "/" + Named(t, i), sb);
         }
+    }
+
+    /// <summary>The child's name in a path: the second and later children of one name get #2, #3...</summary>
+    static string Named(Transform parent, int index)
+    {
+        string name = parent.GetChild(index).name;
+        int count = 1;
+        for (int c = 0; c < index; c++)
+        {
+            if (parent.GetChild(c).name == name) count++;
+        }
+        return count == 1 ? name : name + "#" + count;
     }
 }
