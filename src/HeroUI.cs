@@ -21,7 +21,10 @@ public class HeroUI
     UISprite HeroIcon;
     SlotItem[] SlotItems;
     Transform BagList;
-    List<BagItem> BagItems = new List<BagItem>();
+    List<SlotItem> BagItems = new List<SlotItem>();
+    const int BagStartX = -230;
+    const int BagOffsetX = 115;
+    const int BagOffsetY = -120;
 
     public HeroUI(Transform ui, MainUI main)
     {
@@ -137,7 +140,7 @@ public class HeroUI
         List<Equip> equips = EquipManager.EquipsBag;
         while (BagItems.Count < equips.Count)
         {
-            BagItems.Add(new BagItem(this, BagList, BagItems.Count));
+            BagItems.Add(NewBagItem(BagItems.Count));
         }
         while (BagItems.Count > equips.Count)
         {
@@ -308,10 +311,26 @@ public class HeroUI
     }
 
     /// <summary>
-    /// One worn slot of the chosen hero; a click on a filled slot opens EquipUI.
+    /// A bag item from the pool, five to a row.
+    /// </summary>
+    SlotItem NewBagItem(int index)
+    {
+        GameObject go = PoolManager.GetObject((int)PrefabKey.UI.EquipItem);
+        go.name = string.Format("Item{0:00}", index + 1);
+        Transform ui = go.transform;
+        ui.parent = BagList;
+        ui.localScale = Vector3.one;
+        ui.localPosition = new Vector3(BagStartX + index % 5 * BagOffsetX, index / 5 * BagOffsetY, 0);
+        go.SetActive(true);
+        return new SlotItem(this, ui);
+    }
+
+    /// <summary>
+    /// One worn slot of the chosen hero, or one bag item; a click on an item opens EquipUI.
     /// </summary>
     class SlotItem
     {
+        public GameObject mGo;
         HeroUI HeroUI;
         UISprite Icon;
         UISprite Lv;
@@ -321,63 +340,7 @@ public class HeroUI
         public SlotItem(HeroUI heroUI, Transform ui)
         {
             HeroUI = heroUI;
-            Icon = ui.Find("Icon").GetComponent<UISprite>();
-            Lv = ui.Find("Icon/Lv").GetComponent<UISprite>();
-            Stars = new GameObject[5];
-            Transform stars = ui.Find("Icon/Stars");
-            for (int i = 0; i < Stars.Length; i++)
-            {
-                Stars[i] = stars.GetChild(i).gameObject;
-            }
-
-            UIEventListener.Get(ui.gameObject).onClick = delegate(GameObject sender)
-            {
-                if (Equip != null) HeroUI.ShowEquip(Equip);
-            };
-        }
-
-        public void ShowUI(Equip equ)
-        {
-            Equip = equ;
-            Icon.gameObject.SetActive(Equip != null);
-            if (Equip == null) return;
-
-            Icon.spriteName = Equip.Icon;
-            Lv.spriteName = "ItemLv" + Equip.Lv;
-            for (int i = 0; i < Stars.Length; i++)
-            {
-                Stars[i].SetActive(Equip.Lv >= i);
-            }
-        }
-    }
-
-    /// <summary>
-    /// One bag item from the pool, five to a row; a click opens EquipUI for the chosen hero.
-    /// </summary>
-    class BagItem
-    {
-        const int StartX = -230;
-        const int OffsetX = 115;
-        const int OffsetY = -120;
-
-        public GameObject mGo;
-        HeroUI HeroUI;
-        UISprite Icon;
-        UISprite Lv;
-        GameObject[] Stars;
-        Equip Equip;
-
-        public BagItem(HeroUI heroUI, Transform listView, int index)
-        {
-            HeroUI = heroUI;
-            mGo = PoolManager.GetObject((int)PrefabKey.UI.EquipItem);
-            mGo.name = string.Format("Item{0:00}", index + 1);
-            Transform ui = mGo.transform;
-            ui.parent = listView;
-            ui.localScale = Vector3.one;
-            ui.localPosition = new Vector3(StartX + index % 5 * OffsetX, index / 5 * OffsetY, 0);
-            mGo.SetActive(true);
-
+            mGo = ui.gameObject;
             Icon = ui.Find("Icon").GetComponent<UISprite>();
             Lv = ui.Find("Icon/Lv").GetComponent<UISprite>();
             Stars = new GameObject[5];
@@ -389,14 +352,16 @@ public class HeroUI
 
             UIEventListener.Get(mGo).onClick = delegate(GameObject sender)
             {
-                HeroUI.ShowEquip(Equip);
+                if (Equip != null) HeroUI.ShowEquip(Equip);
             };
         }
 
         public void ShowUI(Equip equ)
         {
             Equip = equ;
-            Icon.gameObject.SetActive(true);
+            Icon.gameObject.SetActive(Equip != null);
+            if (Equip == null) return;
+
             Icon.spriteName = Equip.Icon;
             Lv.spriteName = "ItemLv" + Equip.Lv;
             for (int i = 0; i < Stars.Length; i++)
