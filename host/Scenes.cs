@@ -27,9 +27,6 @@ public static class Scenes
 
     static void Menu()
     {
-        // The managers rebuild the player's and heroes' data after an evolution reloads the Menu.
-        Root("HeroManager").AddComponent<HeroManager>();
-        Root("PlayerManager").AddComponent<PlayerManager>();
         GameObject ui = Root("MainUI");
         Transform main = ui.transform.Find("Main");
         main.Find("CutScene").gameObject.AddComponent<CutSceneUI>();

@@ -58,6 +58,8 @@ public class EvolutionManager : MonoBehaviour
             EvolutionNow = GetEvolution(Data.User.EvolutionLv - 1);
         }
         EvolutionNext = GetEvolution(Data.User.EvolutionLv);
+        HeroManager.Init();
+        PlayerManager.LoadGlobal();
 
         GameStat.Evolut();
     }

@@ -284,6 +284,7 @@ public class MenuTests
                 Data.User.HeroLevels[0] = 10;
                 Data.User.HeroTeam.Add(0);
                 Data.User.Equips.Add(new Data.Equip(101, 0, 0));
+                Data.User.Equips.Add(new Data.Equip(501, 2, -1));
             });
             Data.User.Gold = 1000;
             Play.Do("click " + Home + "Btn_Player", "wait 1", "click " + Skills + "SkillItem(Clone)#7/Btn_LvUp", "wait 1");
@@ -299,6 +300,7 @@ public class MenuTests
             Assert.Equal(new int[20], user.HeroLevels);
             Assert.Null(PlayerManager.Info.Weapon);
             Assert.Equal(101, EquipManager.EquipsBag[0].ID);
+            Assert.Equal(2, EquipManager.ArtifactList[0].Lv);
             // The first evolution adds half the base attack.
             Assert.Equal(7.5, PlayerManager.Info.AD);
             Play.Do("click " + Home + "Btn_Player", "wait 1");
