@@ -36,6 +36,7 @@ public static class Scenes
         {
             main.Find(panel).gameObject.SetActive(false);
         }
+        main.Find("Player/Evolute").gameObject.SetActive(false);
         Children(main.Find("Challenge/Days"), "Day", 7);
         // A day's outline is off until ChallengeUI marks today's.
         for (int i = 0; i < 7; i++) main.Find("Challenge/Days/Day" + i + "/Outline").gameObject.SetActive(false);
