@@ -11,8 +11,8 @@ public static class Prefabs
 
     public static void Register()
     {
-        foreach (string name in Enum.GetNames(typeof(PrefabKey.Enemy))) Make("Enemy", name).AddComponent<Enemy>();
-        foreach (string name in Enum.GetNames(typeof(PrefabKey.Boss))) Make("Boss", name).AddComponent<Enemy>();
+        foreach (string name in Enum.GetNames(typeof(PrefabKey.Enemy))) Foe("Enemy", name);
+        foreach (string name in Enum.GetNames(typeof(PrefabKey.Boss))) Foe("Boss", name);
         foreach (string name in Enum.GetNames(typeof(PrefabKey.Hero)))
         {
             GameObject hero = Make("Hero", name);
@@ -67,6 +67,16 @@ public static class Prefabs
         {
             Make("UI", name);
         }
+    }
+
+    // An enemy's body is a trigger that the heroes' shells fly into.
+    static void Foe(string kind, string name)
+    {
+        GameObject foe = Make(kind, name);
+        BoxCollider2D body = foe.AddComponent<BoxCollider2D>();
+        body.size = new Vector2(2, 4);
+        body.isTrigger = true;
+        foe.AddComponent<Enemy>();
     }
 
     static void Icon(string name, Vector3 target)

@@ -41,7 +41,7 @@ public class DescUI
         TitleLab.text = Internation.GetProperty(info.SpriteName);
         Icon.spriteName = info.SpriteName;
         TitleLab.text = Internation.GetProperty("SkillName-" + info.SpriteName);
-        DescLab.text = Internation.GetProperty("SkillDesc-" + info.SpriteName);
+        DescLab.text = string.Format(Internation.GetProperty("SkillDesc-" + info.SpriteName), info.Param, info.During);
         ShowUI(true);
     }
 

@@ -3,7 +3,8 @@ using Spine.Unity;
 
 /// <summary>
 /// An enemy, goblin or boss of the battle (on every enemy and boss prefab). Takes hits while the
-/// game plays and reports its death to LevelManager once.
+/// game plays, lets the heroes' shells that fly into its trigger hit, and reports its death to
+/// LevelManager once.
 /// </summary>
 public class Enemy : MonoBehaviour
 {
@@ -60,6 +61,18 @@ public class Enemy : MonoBehaviour
         {
             Vector3 at = (pos.x == 0 && pos.y == 0) ? transform.position : (Vector3)pos;
             PoolManager.GetParticle(fx, at, 1);
+        }
+    }
+
+    /// <summary>
+    /// A hero's shell flew into it: the shell hits.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        Shell shell = other.GetComponent<Shell>();
+        if (shell != null)
+        {
+            shell.Attack();
         }
     }
 

@@ -30,7 +30,9 @@ public class GameUI : MonoBehaviour
     UISprite SoulBar;
     UILabel SoulValue;
 
-    // One button per entry of PlayerManager.Info.Skills: SkillBar/Skill0, Skill1 ...
+    // PlayerManager.Info.Skills, kept as SkillManager keeps it (DebugUI's clear data drops Info),
+    // and one button per entry: SkillBar/Skill0, Skill1 ...
+    List<SkillInfo> Skills;
     Transform[] SkillBtns;
 
     // Damage numbers, reused in turn
@@ -60,9 +62,9 @@ public class GameUI : MonoBehaviour
 
         UIController.RegisteredCallBack(UI.Find("Btn_Pause"), () => MenuUI.ShowUI(true), AudioList.UI_Clcik);
 
-        List<SkillInfo> skills = PlayerManager.Info.Skills;
-        SkillBtns = new Transform[skills.Count];
-        for (int i = 0; i < skills.Count; i++)
+        Skills = PlayerManager.Info.Skills;
+        SkillBtns = new Transform[Skills.Count];
+        for (int i = 0; i < Skills.Count; i++)
         {
             int index = i;
             Transform btn = UI.Find("SkillBar/Skill" + i);
@@ -70,10 +72,10 @@ public class GameUI : MonoBehaviour
             UIEventListener.Get(btn.gameObject).onClick = (sender) => UseSkill(index);
             UIEventListener.Get(btn.Find("Btn_Desc").gameObject).onClick = (sender) =>
             {
-                DescUI.ShowUI(PlayerManager.Info.Skills[index]);
+                DescUI.ShowUI(Skills[index]);
             };
             // The last entry (no skill) stands for the evolution in PlayerUI, not for the battle.
-            btn.gameObject.SetActive(skills[i].ID != (int)PrefabKey.Skill.Null);
+            btn.gameObject.SetActive(Skills[i].ID != (int)PrefabKey.Skill.Null);
         }
 
         for (int i = 0; i < HurtCount; i++)
@@ -129,10 +131,9 @@ public class GameUI : MonoBehaviour
     /// </summary>
     void ShowSkills()
     {
-        List<SkillInfo> skills = PlayerManager.Info.Skills;
-        for (int i = 0; i < skills.Count; i++)
+        for (int i = 0; i < Skills.Count; i++)
         {
-            SkillInfo info = skills[i];
+            SkillInfo info = Skills[i];
             if (info.ID == (int)PrefabKey.Skill.Null) continue;
             Transform btn = SkillBtns[i];
             btn.GetComponent<UISprite>().spriteName = info.SpriteName;
@@ -168,7 +169,7 @@ public class GameUI : MonoBehaviour
 
     void UseSkill(int index)
     {
-        SkillInfo info = PlayerManager.Info.Skills[index];
+        SkillInfo info = Skills[index];
         if (!CanUse(index, info)) return;
         if (IsSoulSkill(info))
         {

@@ -10,6 +10,7 @@ public class GlobalState {
 		PlayerManager.ResetAddPro();
 		HeroManager.UpdateHeroes();
 		ApplyGlobalState();
+		if ( SkillManager.Instance ) SkillManager.Instance.ApplySkill();
 	}
 
 	public static void ApplyGlobalState () {

@@ -1,4 +1,6 @@
-// Stand-in for Unity's colliders and 2D physics (not the engine): box hit tests and a falling body that lands on a floor.
+// Stand-in for Unity's colliders and 2D physics (not the engine): box hit tests, a falling body that lands on a floor, and trigger overlaps of moving bodies.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Collider : Component
@@ -19,6 +21,7 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
+        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -85,8 +88,7 @@ namespace UnityEngine
                 if (box == null || box.destroyed || !box.enabled || !box.gameObject.activeInHierarchy ||
                     (layerMask & (1 << box.gameObject.layer)) == 0)
                     continue;
-                Transform t = box.transform;
-                Vector3 pos = t.position, scale = t.lossyScale;
+                Vector3 pos = box.transform.position;
                 Vector3 point = ray.origin;
                 if (ray.direction.z != 0)
                 {
@@ -95,9 +97,9 @@ namespace UnityEngine
                         continue;
                     point = ray.origin + ray.direction * along;
                 }
-                float cx = pos.x + box.offset.x * scale.x, cy = pos.y + box.offset.y * scale.y;
-                float hw = System.Math.Abs(box.size.x * scale.x) / 2, hh = System.Math.Abs(box.size.y * scale.y) / 2;
-                if (point.x < cx - hw || point.x > cx + hw || point.y < cy - hh || point.y > cy + hh)
+                Vector2 mid, h;
+                Bounds(box, out mid, out h);
+                if (point.x < mid.x - h.x || point.x > mid.x + h.x || point.y < mid.y - h.y || point.y > mid.y + h.y)
                     continue;
                 if (best == null || pos.z <= bestZ)
                 {
@@ -107,6 +109,25 @@ namespace UnityEngine
             }
             return new RaycastHit2D(best);
         }
+
+        // The box's centre and half size in world space.
+        internal static void Bounds(BoxCollider2D box, out Vector2 centre, out Vector2 half)
+        {
+            Vector3 pos = box.transform.position, scale = box.transform.lossyScale;
+            centre = new Vector2(pos.x + box.offset.x * scale.x, pos.y + box.offset.y * scale.y);
+            half = new Vector2(System.Math.Abs(box.size.x * scale.x) / 2, System.Math.Abs(box.size.y * scale.y) / 2);
+        }
+
+        // Whether two enabled boxes on active objects overlap.
+        internal static bool Overlap(BoxCollider2D a, BoxCollider2D b)
+        {
+            if (a.destroyed || b.destroyed || !a.enabled || !b.enabled || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy)
+                return false;
+            Vector2 ca, ha, cb, hb;
+            Bounds(a, out ca, out ha);
+            Bounds(b, out cb, out hb);
+            return System.Math.Abs(ca.x - cb.x) <= ha.x + hb.x && System.Math.Abs(ca.y - cb.y) <= ha.y + hb.y;
+        }
     }
 
     public class Rigidbody2D : Component
@@ -115,6 +136,8 @@ namespace UnityEngine
         public static float floorY = -2f;
 
         bool falling;
+        // The colliders this body's box overlapped last frame (replaced, never changed, so copies don't share it).
+        List<Collider2D> touching = new List<Collider2D>();
 
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
@@ -128,6 +151,7 @@ namespace UnityEngine
 
         void Update()
         {
+            Triggers();
             if (!falling)
                 return;
             float dt = Time.deltaTime;
@@ -143,6 +167,30 @@ namespace UnityEngine
                 return;
             }
             transform.position = pos;
+        }
+
+        // A body moved onto a trigger box (or a trigger body onto another box): OnTriggerEnter2D
+        // goes to both objects, each given the other's collider, once when the overlap starts.
+        void Triggers()
+        {
+            var mine = gameObject.GetComponents<BoxCollider2D>();
+            if (mine.Length == 0)
+                return;
+            var now = new List<Collider2D>();
+            // By index: a message may add components.
+            for (int i = 0; i < Engine.components.Count; i++)
+            {
+                var other = Engine.components[i] as BoxCollider2D;
+                if (other == null || other.gameObject == gameObject || !(other.isTrigger || mine[0].isTrigger) || !Physics2D.Overlap(mine[0], other))
+                    continue;
+                now.Add(other);
+                if (!touching.Contains(other))
+                {
+                    other.gameObject.SendMessage("OnTriggerEnter2D", mine[0]);
+                    gameObject.SendMessage("OnTriggerEnter2D", other);
+                }
+            }
+            touching = now;
         }
     }
 }
