@@ -5,17 +5,6 @@ public class BattleTests
 {
     const string UI = "MainUI/Main/";
 
-    /// <summary>A new player in the first battle, past its guide.</summary>
-    static void NewGame(string folder = null)
-    {
-        Play.Start(folder);
-        Play.Do("wait 6", "type LoadUI/Main/EnterName/PlayerName Ann", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
-        while (GuideManager.CurrentGuide != null)
-        {
-            Play.Do("click " + UI + "Guide/Panel/Button", "wait 1");
-        }
-    }
-
     /// <summary>Taps the battle area until the stage changes (or count taps), 0.1 s apart.</summary>
     static void TapOut(int count = 200)
     {
@@ -57,7 +46,7 @@ public class BattleTests
         string folder = Play.NewFolder();
         Fresh.Run(dir =>
         {
-            NewGame(dir);
+            Play.NewPlayer(dir);
             Data.User.Level = 3;
             Play.Do("quit");
         }, folder);
@@ -87,7 +76,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             string shown = Play.Do("tap 640 300", "wait 0.1", "show MainUI/Main");
             Assert.Contains("Hurt/0: 5", shown);
             Assert.Contains("EnemyHP/Value: 15", shown);
@@ -115,7 +104,7 @@ public class BattleTests
         string folder = Play.NewFolder();
         Fresh.Run(dir =>
         {
-            NewGame(dir);
+            Play.NewPlayer(dir);
             Data.User.HeroLevels[0] = Data.User.HeroLevels[1] = 1;
             Data.User.HeroTeam.AddRange(new[] { 0, 1 });
             Data.User.UnlockHeroGuided = true;
@@ -156,7 +145,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             GameObject fairy = NextFairy();
             Play.Do("wait 1");
             Play.Do(TapAt(fairy.transform.position), "wait 0.2");
@@ -179,7 +168,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             for (int i = 0; i < 6; i++) Data.User.SkillHex[i] = 1;
             PlayerInfo player = PlayerManager.Info;
             // Slash: AD x 10 at its event half way.
@@ -210,7 +199,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             LevelManager mgr = LevelManager.Instance;
             Assert.Equal("not clickable: " + UI + "SkillBar/Skill7\n", Play.Do("click " + UI + "SkillBar/Skill7"));
             // Each kill drops a soul that flies to the gauge; the stage's 9 and one more fill it.
@@ -243,7 +232,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             Play.Do("click " + UI + "Btn_Pause", "wait 1");
             Assert.Equal(0, Time.timeScale);
             Play.Do("tap 640 300", "wait 1");
@@ -268,7 +257,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             string shown = Play.Do("click " + UI + "SceneName", "wait 1", "show " + UI + "Debug");
             Assert.Contains("FPS: FPS:30.0", shown);
             UIScrollBar slider = GameHost.Lookup(UI + "Debug/TimeScale").GetComponent<UIScrollBar>();
@@ -305,7 +294,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             PlayerInfo player = PlayerManager.Info;
             // No crit by chance; then every tap crits (the overlay's full crit).
             player.Crit = 0;
@@ -328,7 +317,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             // Level 10 is the table's last row (damage 52, cost 110); each level past it costs
             // x 1.15 more and hits x 1.1 harder.
             Data.User.DamageLv = 9;
@@ -348,7 +337,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             LevelInfo last = LevelManager.LevelList[4], row = LevelManager.LevelList[1];
             LevelInfo seventh = LevelManager.LoadLevel(6);
             Assert.Equal(last.EnemyHP * 1.25 * 1.25, seventh.EnemyHP, 3);
@@ -397,7 +386,7 @@ public class BattleTests
     {
         Fresh.Run(() =>
         {
-            NewGame();
+            Play.NewPlayer();
             for (int i = 0; i < 6; i++) Data.User.SkillHex[i] = 1;
             PlayerInfo player = PlayerManager.Info;
             LevelManager.Instance.EnemyIndex = LevelManager.Instance.Level.EnemyCount;

@@ -18,6 +18,17 @@ public static class Play
         return folder;
     }
 
+    /// <summary>A new player "Ann" in the first game (Start, then the name), past its guide's steps.</summary>
+    public static void NewPlayer(string folder = null)
+    {
+        Start(folder);
+        Do("wait 6", "type LoadUI/Main/EnterName/PlayerName Ann", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
+        while (GuideManager.CurrentGuide != null)
+        {
+            Do("click MainUI/Main/Guide/Panel/Button", "wait 1");
+        }
+    }
+
     /// <summary>Runs the commands and returns what they print.</summary>
     public static string Do(params string[] commands)
     {

@@ -12,12 +12,7 @@ public class RewardTests
     /// <summary>A new player: name, the first game's guide, then Home from the pause menu.</summary>
     static void ToMenu(string folder = null)
     {
-        Play.Start(folder);
-        Play.Do("wait 6", "type LoadUI/Main/EnterName/PlayerName Ann", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
-        while (GuideManager.CurrentGuide != null)
-        {
-            Play.Do("click " + M + "Guide/Panel/Button", "wait 1");
-        }
+        Play.NewPlayer(folder);
         Play.Do("click " + M + "Btn_Pause", "wait 1", "click " + M + "Menu/Border/Btn_Home", "wait 4");
         Assert.Equal("Menu\n", Play.Do("scene"));
     }

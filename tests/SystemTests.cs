@@ -25,12 +25,7 @@ public class SystemTests
         string folder = Play.NewFolder();
         Fresh.Run(dir =>
         {
-            Play.Start(dir);
-            Play.Do("wait 6", "type LoadUI/Main/EnterName/PlayerName Ann", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
-            while (GuideManager.CurrentGuide != null)
-            {
-                Play.Do("click " + GuideButton, "wait 1");
-            }
+            Play.NewPlayer(dir);
             Fight();
             Play.Do("quit");
         }, folder);
