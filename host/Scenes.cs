@@ -54,14 +54,14 @@ public static class Scenes
         GameObject camera = Root("Main Camera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
-        camera.AddComponent<Camera>();
+        Camera view = camera.AddComponent<Camera>();
 
         // The battle area: a tap anywhere on the screen reaches it, behind the fairy.
         GameObject touch = Root("TouchArea");
         touch.tag = "Touch";
         touch.layer = Layer.TouchLayer;
         touch.transform.position = new Vector3(0, 0, 1);
-        touch.AddComponent<BoxCollider2D>().size = new Vector2(12.8f, 7.2f);
+        touch.AddComponent<BoxCollider2D>().size = new Vector2(2 * view.orthographicSize * view.aspect, 2 * view.orthographicSize);
 
         Root("OneKeyKill");
         Root("LevelManager").AddComponent<LevelManager>();
