@@ -136,6 +136,7 @@ public class DebugUI
         LevelManager.LevelNumber = 1;
         ShopManager.ShopData = null;
         EvolutionManager.EvoData = null;
+        EvolutionManager.EvolutionNow = null;
         LevelManager.LevelList = null;
         EquipManager.EquipList = null;
         HeroManager.All = null;

@@ -281,11 +281,15 @@ public class BattleTests
             Play.Do("click " + UI + "Debug/CreateFairy", "wait 0.1");
             Assert.True(GameHost.Lookup("Fairy(Clone)").activeSelf);
 
+            // As a save past its first rebirth has it: the new game starts without its bonus.
+            EvolutionManager.EvolutionNow = EvolutionManager.GetEvolution(0);
             Play.Do("click " + UI + "Debug/ClearData", "wait 6");
             Assert.Equal("Load\n", Play.Do("scene"));
             Assert.Contains("PlayerName (input)", Play.Do("show LoadUI/Main/EnterName"));
             Assert.Equal("", Data.User.Name);
             Assert.Equal(0, GameStat.Stats.AttackCount);
+            Play.Do("type LoadUI/Main/EnterName/PlayerName Bo", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
+            Assert.Contains("伤害:5\n", Play.Do("click " + UI + "SceneName", "wait 1", "show " + UI + "Debug/State"));
         });
     }
 
