@@ -54,6 +54,13 @@ public static class GameHost
                 if (go == null) return "no object: " + arg + "\n";
                 go.GetComponent<UIInput>().value = space < 0 ? "" : arg.Substring(space + 1);
                 break;
+            case "drag":
+                int last = arg.LastIndexOf(' ');
+                go = Lookup(arg.Substring(0, last));
+                if (go == null || !go.activeInHierarchy) return "not shown: " + arg + "\n";
+                float value = float.Parse(arg.Substring(last + 1), CultureInfo.InvariantCulture);
+                Engine.OnMain(() => go.GetComponent<UIScrollBar>().value = value);
+                break;
             case "back":
                 Input.SetKeyDown(KeyCode.Escape);
                 break;
