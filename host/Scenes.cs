@@ -36,6 +36,13 @@ public static class Scenes
         {
             main.Find(panel).gameObject.SetActive(false);
         }
+        foreach (string panel in new[] { "Home", "Player", "Hero", "Team", "Task", "Rank", "Challenge", "Setting", "Dialog" })
+        {
+            HiddenAfter(main.Find(panel), "Show");
+        }
+        HiddenAfter(main.Find("Shop"), "ShowGold", "ShowChip", "ShowDiamond");
+        // Show2 closes only the level-up view over the item.
+        HiddenAfter(main.Find("Equip"), "Show", "Show3");
         main.Find("Player/Evolute").gameObject.SetActive(false);
         Children(main.Find("Challenge/Days"), "Day", 7);
         // A day's outline is off until ChallengeUI marks today's.
@@ -79,12 +86,29 @@ public static class Scenes
         Transform main = ui.transform.Find("Main");
         main.Find("CutScene").gameObject.AddComponent<CutSceneUI>();
         main.Find("Guide").gameObject.SetActive(false);
+        main.Find("Desc").gameObject.SetActive(false);
+        HiddenAfter(main.Find("Desc"), "ShowGold");
         main.Find("Menu").gameObject.AddComponent<AnimEvent>();
         // The pause menu's clip freezes time at its end (its SetTimeScale event).
         main.Find("Menu").GetComponent<Animation>().AddClip(new AnimationClip { length = 0.3333f }, "PauseMenu");
         Children(main.Find("Debug/Anims"), "Hero", 5);
         ui.AddComponent<GuideManager>();
         ui.AddComponent<GameUI>();
+    }
+
+    /// <summary>
+    /// A panel closes by playing its clip backwards: the receiver's "SetActive" at the clip's start
+    /// hides it then, as the pause menu's own event does.
+    /// </summary>
+    static void HiddenAfter(Transform panel, params string[] clips)
+    {
+        panel.gameObject.AddComponent<AnimEvent>();
+        foreach (string name in clips)
+        {
+            AnimationClip clip = new AnimationClip();
+            clip.AddEvent(new AnimationEvent { time = 0, functionName = "SetActive", objectReferenceParameter = panel.gameObject });
+            panel.GetComponent<Animation>().AddClip(clip, name);
+        }
     }
 
     static GameObject Root(string name)

@@ -148,10 +148,10 @@ public class MenuTests
             Data.User.Gold = 100;
             Play.Do("click " + Hero + "Btn_Close", "wait 1", "click " + Home + "Btn_Player", "wait 1", "click " + Role + "Btn_LvUp");
             Assert.Equal(1, Data.User.HeroLevels[1]);
+            Play.Do("click " + Player + "ListPanel/Btn_Close", "wait 1", "click " + Home + "Btn_Hero", "wait 1");
             Assert.Contains("Hero02/Info/Lv: Lv.1", Show(Hero + "HeroList"));
 
             // The bag and the slots open the equipment panel for the chosen hero.
-            Play.Do("click " + Player + "ListPanel/Btn_Close", "wait 1", "click " + Home + "Btn_Hero", "wait 1");
             double damage = HeroManager.Heroes[0].Damage;
             Play.Do("click " + Hero + "Equip/Bag/ScrollView/Center/Item01", "wait 1", "click " + Item + "Btn_Equip", "wait 1");
             Equip sword = HeroManager.Heroes[0].Weapon;
@@ -328,10 +328,12 @@ public class MenuTests
             Play.Do("click " + Player + "ListPanel/Tab_Equipment", "wait 0.1");
             Assert.False(Data.User.HasNewEquip);
             Assert.False(Shown(Player + "ListPanel/Tab_Equipment/Notice"));
+            Play.Do("click " + Player + "ListPanel/Btn_Close", "wait 1");
             Assert.True(Shown(Home + "Btn_Player/Notice"));
 
-            Play.Do("click " + Player + "ListPanel/Tab_Artifact", "wait 0.1");
+            Play.Do("click " + Home + "Btn_Player", "wait 1", "click " + Player + "ListPanel/Tab_Artifact", "wait 0.1");
             Assert.False(Shown(Player + "ListPanel/Tab_Artifact/Notice"));
+            Play.Do("click " + Player + "ListPanel/Btn_Close", "wait 1");
             Assert.False(Shown(Home + "Btn_Player/Notice"));
         });
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         AnimationClip defaultClip;
         bool defaultPending;   // read before any clip existed: the next Play adopts it
         AnimationState playing;
-        bool firstStep;
 
         public AnimationClip clip
         {
@@ -75,7 +74,6 @@ namespace UnityEngine
             else if (defaultClip == null)
                 defaultClip = state.clip;
             playing = state;
-            firstStep = true;
         }
 
         void Update()
@@ -99,14 +97,12 @@ namespace UnityEngine
                 finished = true;
             }
             state.normalizedTime = len > 0 ? next / len : state.speed < 0 ? 0 : 1;
-            bool first = firstStep;
-            firstStep = false;
             if (finished && playing == state)
                 playing = null;
+            // An event fires when playback passes its time, not at the point it starts from.
             bool forward = next >= prev;
             IEnumerable<AnimationEvent> due = c.events.Where(x =>
-                forward ? (x.time > prev || (first && x.time == prev)) && x.time <= next
-                        : (x.time < prev || (first && x.time == prev)) && x.time >= next);
+                forward ? x.time > prev && x.time <= next : x.time < prev && x.time >= next);
             foreach (AnimationEvent e in forward ? due.OrderBy(x => x.time) : due.OrderByDescending(x => x.time))
                 Fire(e);
         }
