@@ -22,7 +22,14 @@ public static class Scenes
         Root("PhoneListener").AddComponent<PhoneListener>();
         Root("Bmob").AddComponent<Bmob>();
         Root("ShareSDK").AddComponent<ShareManager>();
-        Root("LoadUI").AddComponent<LoadUI>();
+        // The name panel is off until the "ShowName" clip turns it on.
+        GameObject load = Root("LoadUI");
+        Transform main = load.transform.Find("Main");
+        main.Find("EnterName").gameObject.SetActive(false);
+        AnimationClip showName = new AnimationClip();
+        showName.SetCurve("EnterName", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1)));
+        main.GetComponent<Animation>().AddClip(showName, "ShowName");
+        load.AddComponent<LoadUI>();
     }
 
     static void Menu()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy Animation (not the engine): named clips advance in time and fire their events; nothing is animated.
+// Stand-in for Unity's legacy Animation (not the engine): named clips advance in time and fire their events; of the curves only a GameObject's active flag is applied, nothing else is animated.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -99,6 +99,8 @@ namespace UnityEngine
             state.normalizedTime = len > 0 ? next / len : state.speed < 0 ? 0 : 1;
             if (finished && playing == state)
                 playing = null;
+            foreach (KeyValuePair<string, AnimationCurve> curve in c.activeCurves)
+                transform.Find(curve.Key).gameObject.SetActive(curve.Value.Evaluate(next) > 0.5f);
             // An event fires when playback passes its time, not at the point it starts from.
             bool forward = next >= prev;
             IEnumerable<AnimationEvent> due = c.events.Where(x =>
@@ -155,6 +157,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+        internal readonly Dictionary<string, AnimationCurve> activeCurves = new Dictionary<string, AnimationCurve>();
 
         public float length { get; set; } = 1f;
 
@@ -172,6 +175,13 @@ namespace UnityEngine
         public void AddEvent(AnimationEvent evt)
         {
             eventList.Add(evt);
+        }
+
+        // Keeps a child's "m_IsActive" curve (relative path from the animated object); other curves are not applied.
+        public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve)
+        {
+            if (type == typeof(GameObject) && propertyName == "m_IsActive")
+                activeCurves[relativePath] = curve;
         }
     }
 
