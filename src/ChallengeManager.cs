@@ -43,13 +43,13 @@ public static class ChallengeManager
     }
 
     /// <summary>
-    /// On a new day (day of year, as the share and offline resets count it) the next day's level
+    /// On a new day (a new date, as the share and offline resets count it) the next day's level
     /// becomes today's, not done; the first visit of a save stays on day 0.
     /// </summary>
     static void CheckDay()
     {
         Data.UserInfo user = Data.User;
-        int today = DateTime.Now.GetReally().DayOfYear;
+        int today = (int)(DateTime.Now.GetReally().Date.Ticks / TimeSpan.TicksPerDay);
         if (user.ChallengeDate == today) return;
 
         if (user.ChallengeDate != 0)

@@ -45,8 +45,8 @@ public class ChallengeUI
         }
         UIEventListener.Get(UI.Find("Border/Btn_Close").gameObject).onClick = Close;
 
-        // Subscribing keeps the labels current when the language changes; the handler is never
-        // removed.
+        // Subscribing keeps the labels current when the language changes; the handler is dropped
+        // with the menu (MainUI.OnDestroy).
         Internation.InitEvent += InitLanguage;
         InitLanguage();
     }

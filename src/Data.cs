@@ -42,7 +42,7 @@ public static class Data
         public bool ShareTX;
         public bool IsChallengeDone;
         public int ChallengeDay;
-        // Day of year ChallengeDay belongs to.
+        // Date ChallengeDay belongs to, in days since 0001-01-01 (as Day).
         public int ChallengeDate;
     }
 

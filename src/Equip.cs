@@ -60,12 +60,11 @@ public class Equip
     public bool LevelUp()
     {
         bool flag = false;
-        // On too few chips nothing changes and false is returned.
-        if (Data.User.Chip >= Level.ChipCost)
+        // At the last level or on too few chips nothing changes and false is returned.
+        if (GetNextLv() != null && Data.User.Chip >= Level.ChipCost)
         {
             Data.User.Chip -= Level.ChipCost;
-            // Level is set before Lv is bumped because GetNextLv reads Lv; at the top level Level
-            // becomes null while Lv still grows past the list.
+            // Level is set before Lv is bumped because GetNextLv reads Lv.
             Level = GetNextLv();
             Lv += 1;
             flag = true;

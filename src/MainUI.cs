@@ -101,6 +101,12 @@ public class MainUI : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        // The panels' language handlers end with them; the next scene's panels subscribe anew.
+        Internation.InitEvent = null;
+    }
+
     void Update()
     {
         // The main panels and the currency labels are refreshed every frame, so their values

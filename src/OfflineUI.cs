@@ -42,9 +42,8 @@ public class OfflineUI
 		var data = Data.User;
 		var oldTime = new DateTime(data.OfflineTicks);
 		var time = DateTimeExt.GetReally(DateTime.Now);
-		// A new day of year refills the video chest count; comparing only DayOfYear means a gap of
-		// exactly a year doesn't refill it.
-		if (data.OfflineTicks > 0 && time.DayOfYear != oldTime.DayOfYear)
+		// A new date refills the video chest count.
+		if (data.OfflineTicks > 0 && time.Date != oldTime.Date)
 		{
 			data.VideoCount = Config.Instance.VideoMax;
 		}
@@ -113,7 +112,7 @@ public class OfflineUI
 
 	void Back(GameObject sender)
 	{
-		if (Flying ) return;
+		if (Flying || Anim.isPlaying) return;
 		AudioManager.Play(AudioList.UI_Clcik,1);
 		ShowUI(false);
 		Main.ShowHome();

@@ -273,6 +273,8 @@ public class PlayerCtl : MonoBehaviour
     public void SetSuperAttack(bool used,int count)
     {
         isSuperAttack = used;
+        // A hold from an earlier rage does not carry over; its release may have gone unseen.
+        KeepSuperAttack = false;
         if (isSuperAttack)
         {
             // Same interval rule as the clone: count is attacks per second and must not be zero.
@@ -345,8 +347,8 @@ public class PlayerCtl : MonoBehaviour
             if (ShakeTime > 0)
             {
                 DeltaPos = UnityEngine.Random.insideUnitCircle * ShakeStrength;
-                // Overwrites z so the camera sits at z -10 after the offset is added.
-                DeltaPos.z = -10;
+                // Clears z so the camera stays at z -10 after the offset is added.
+                DeltaPos.z = 0;
                 MainCamera.position += DeltaPos;
             }
         }

@@ -704,8 +704,7 @@ public class PlayerUI
             UIController.RegisteredCallBack(UI.Find("Btn_LvUp"), LevelUp);
             UIEventListener.Get(UI.Find("Icon").gameObject).onClick = ShowEquip;
 
-            // Subscribed handlers are never removed, so each created row keeps being called on
-            // language changes.
+            // The handler is dropped with the menu (MainUI.OnDestroy).
             Internation.InitEvent += InitLanguage;
         }
 
@@ -816,7 +815,7 @@ public class PlayerUI
             if (level.SkillDuring > 0 && count < MaxLine)
                 sb.AppendLine(AddParam(ref count, "SkillDuring", level.SkillDuring.ToString("p1")));
 
-            if (level.BossDMG > 0)
+            if (level.BossDMG > 0 && count < MaxLine)
                 sb.AppendLine(AddParam(ref count, "BossDMG", level.BossDMG.ToString("p1")));
 
             // Drops the last character of the final AppendLine's line break; this needs at least

@@ -2,8 +2,9 @@ using UnityEngine;
 using Spine.Unity; 
 
 /// <summary>
-/// The bonus is recomputed from BasePower at end time. If BasePower changes while the skill is
-/// active, Power is left off by the difference.
+/// The bonus is recomputed from AD_DEFAULT at end time. A change of AD_DEFAULT while the skill is
+/// active comes from GlobalState.UpdateState, which resets AD and starts the running skills again,
+/// so both ends use the same value.
 /// </summary>
 public class PowerUp : Skill
 {

@@ -44,7 +44,8 @@ public class RankManager
 
     static void HandleTopList(Task<IEnumerable<AVObject>> t)
     {
-        if (t.IsCompleted)
+        // A failed query leaves Ranks empty and Player null: the rank shows the link failure.
+        if (t.Status == TaskStatus.RanToCompletion)
         {
             IEnumerator<AVObject> ir = t.Result.GetEnumerator();
 
@@ -89,13 +90,14 @@ public class RankManager
     }
 
     /// <summary>
-    /// Ensures Player exists. If the server has no row, one is built from local data.
+    /// Ensures Player exists. If the server has no row or can't be reached, one is built from
+    /// local data.
     /// </summary>
     static void GetPlayer(Task<IEnumerable<AVObject>> t)
     {
         bool success = false;
 
-        if (t.IsCompleted)
+        if (t.Status == TaskStatus.RanToCompletion)
         {
             IEnumerator<AVObject> ir = t.Result.GetEnumerator();
 
@@ -176,9 +178,9 @@ public class RankManager
     {
         if (Player.Number > CountLimit)
         {
-            // Counts rows with a stage greater than or equal to the local stage. Tied rows
-            // therefore rank above the player. With 250 such rows the position becomes 251.
-            AVQuery<AVObject> query = new AVQuery<AVObject>("PlayerRank").WhereGreaterThanOrEqualTo(StageField, Data.User.Level);
+            // Counts other players' rows with a stage greater than or equal to the local stage. Tied
+            // rows therefore rank above the player. With 250 such rows the position becomes 251.
+            AVQuery<AVObject> query = new AVQuery<AVObject>("PlayerRank").WhereGreaterThanOrEqualTo(StageField, Data.User.Level).WhereNotEqualTo("DD", DeviceID);
 
             query.CountAsync().ContinueWith(GetRankNum);
         }
@@ -186,7 +188,7 @@ public class RankManager
 
     private static void GetRankNum(Task<int> t)
     {
-        if (t.IsCompleted)
+        if (t.Status == TaskStatus.RanToCompletion)
         {
             Player.Number = t.Result + 1;
             Logger.AddQueue(string.Format("LeanCloud >> 玩家名次[{0}]", Player.Number));
@@ -212,6 +214,13 @@ public class RankManager
     static void GetRank(Task<IEnumerable<AVObject>> t)
     {
         bool hasData = false;
+
+        // A failed check saves nothing, so no second row is made for the player; the game ends.
+        if (t.Status != TaskStatus.RanToCompletion)
+        {
+            PhoneListener.ExitGame = true;
+            return;
+        }
 
         if (t.IsCompleted)
         {

@@ -51,6 +51,8 @@ public class SettingUI
 
         UIEventListener.Get(UI.Find("Btn_Close").gameObject).onClick = delegate(GameObject sender)
         {
+            // ShowUI ignores a close while a clip plays; Home then stays closed too.
+            if (Anim.isPlaying) return;
             AudioManager.Play(AudioList.UI_Close);
             ShowUI(false);
             Main.ShowHome();

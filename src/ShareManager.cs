@@ -23,13 +23,13 @@ public class ShareManager : MonoBehaviour
         ssdk.shareHandler = new ShareSDK.EventHandler(OnShareResultHandler);
         DontDestroyOnLoad(gameObject);
 
-        // The reset keys on day-of-year only. Day 5 of one year and day 5 of the next count as the
-        // same day.
-        int dayOfYear = DateTime.Now.GetReally().DayOfYear;
+        // The reset keys on the date, counted in days since 0001-01-01, so the same day a year
+        // later is a new day.
+        int day = (int)(DateTime.Now.GetReally().Date.Ticks / TimeSpan.TicksPerDay);
         Data.UserInfo data = Data.User;
-        if (data.Day != dayOfYear)
+        if (data.Day != day)
         {
-            data.Day = dayOfYear;
+            data.Day = day;
             data.ShareToday = false;
         }
     }

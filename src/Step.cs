@@ -37,15 +37,15 @@ public class Step
     }
 
     /// <summary>
-    /// Forwards the click to the real target's handler when a path is set; with no path it just
-    /// hides the overlay. Either way the guide moves on.
+    /// Forwards the click to the real target's handler when a path is set and found; otherwise it
+    /// just hides the overlay. Either way the guide moves on.
     /// </summary>
     void Click(GameObject button)
     {
-        if (TargetPath.Length > 0)
+        GameObject n = string.IsNullOrEmpty(TargetPath) ? null : GameObject.Find(TargetPath);
+        if (n != null)
         {
-            GameObject n = GameObject.Find(TargetPath);
-            GameObject.Find(TargetPath).GetComponent<UIEventListener>().onClick(n);
+            n.GetComponent<UIEventListener>().onClick(n);
         }
         else
         {

@@ -59,8 +59,8 @@ public class MaxDps : Task
             Count = co;
         }
 
-        // Uses a strict check, so a maximum exactly equal to Total does not flag the task.
-        if (Count > Total)
+        // A maximum equal to Total completes the task, as in Task.Notify.
+        if (Count >= Total)
         {
             IsNotice = true;
         }

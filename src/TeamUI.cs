@@ -391,6 +391,8 @@ public class TeamUI
             // The pooled object is returned 1 s after the 0.25 s shrink ends, so the shrink is not
             // cut off.
             Data.User.HeroTeam.Remove(HeroIndex);
+            // The shrinking slot takes no second click; the constructor sets it again on reuse.
+            UIEventListener.Get(mGo).onClick = null;
             PoolManager.TimingCollect(During + 1f, mGo);
         }
 

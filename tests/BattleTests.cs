@@ -224,6 +224,15 @@ public class BattleTests
             Play.Do("tap 640 300", "hold", "wait 1", "unhold", "wait 1");
             Assert.Equal(10 * 5, GameStat.Stats.AttackCount - damage);
             Assert.Equal(clicks, GameStat.Stats.Click);
+
+            // The rage ends while the button is held; the next one waits for a new hold.
+            Play.Do("hold", "wait 0.5");
+            PlayerManager.Info.Skills[6].KeepTime = 0.1f;
+            Play.Do("wait 0.5", "unhold", "wait 0.5");
+            mgr.Soul = LevelManager.SoulMax;
+            damage = GameStat.Stats.AttackCount;
+            Play.Do("wait 0.1", "click " + UI + "SkillBar/Skill6", "wait 1");
+            Assert.Equal(damage, GameStat.Stats.AttackCount);
         });
     }
 

@@ -189,7 +189,7 @@ public class MenuTests
 
             // Out from the grid, then from the row.
             Play.Do("click " + Team + "HeroList/ScrollView/Center/TeamHero2", "wait 2");
-            Play.Do("click " + Team + "TeamList/Heros/TeamItem(Clone)", "wait 2");
+            Play.Do("click " + Team + "TeamList/Heros/TeamItem(Clone)", "click " + Team + "TeamList/Heros/TeamItem(Clone)", "wait 2");
             Assert.Equal(new[] { 2, 3, 4 }, Data.User.HeroTeam);
             Assert.False(Shown(Team + "TeamList/Heros/TeamItem(Clone)"));
             double dps = HeroManager.TeamDPS();
@@ -232,6 +232,8 @@ public class MenuTests
             Assert.Equal((5 + 1000) * 1.3, PlayerManager.Info.AD, 4);
             Assert.True(Shown(Item + "Btn_Max"));
             Assert.False(Shown(Item + "Btn_LvUp"));
+            Assert.False(PlayerManager.Info.Weapon.LevelUp());
+            Assert.Equal(680, Data.User.Chip);
 
             Play.Do("click " + Item + "Btn_Close", "wait 1", "click " + Bag + "EquipItem(Clone)", "wait 1");
             Play.Do("click " + Item + "Btn_Sell", "wait 1", "click MainUI/Main/Dialog/Panel/BtnYes", "wait 1");
@@ -405,11 +407,14 @@ public class MenuTests
             Assert.Equal(1, Lists(hat));
             Assert.Contains(hat, EquipManager.EquipsBag);
 
-            // The shoe, worn by the first hero, is sold from its slot.
+            // The shoe, worn by the first hero, is taken off (unowned), worn again and sold from its slot.
             Play.Do("click " + Player + "ListPanel/Btn_Close", "wait 1", "click " + Home + "Btn_Hero", "wait 1");
             Play.Do("click " + Hero + "Equip/Bag/ScrollView/Center/Item01", "wait 1", "click " + Item + "Btn_Equip", "wait 1");
             Assert.Same(shoe, HeroManager.Heroes[0].Shoe);
             Assert.Equal(1, Lists(shoe));
+            Play.Do("click " + Hero + "Equip/Equips/Child3", "wait 1", "click " + Item + "Btn_Remove", "wait 1");
+            Assert.Equal(-1, shoe.Owner);
+            Play.Do("click " + Hero + "Equip/Bag/ScrollView/Center/Item02", "wait 1", "click " + Item + "Btn_Equip", "wait 1");
             Play.Do("click " + Hero + "Equip/Equips/Child3", "wait 1", "click " + Item + "Btn_Sell", "wait 1");
             Play.Do("click MainUI/Main/Dialog/Panel/BtnYes", "wait 1");
             Assert.Equal(0, Lists(shoe));

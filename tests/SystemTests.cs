@@ -228,6 +228,9 @@ public class SystemTests
             Play.Start(dir);
             Play.Do("wait 6", "type LoadUI/Main/EnterName/PlayerName Ann", "click LoadUI/Main/EnterName/Btn_Yes", "wait 3");
             Assert.Equal(Guide.GuideType.FirstGame, GuideManager.CurrentGuide.Type);
+            // A step without a path, or whose target is missing, still moves on.
+            GuideManager.CurrentGuide.Steps[0].TargetPath = null;
+            GuideManager.CurrentGuide.Steps[1].TargetPath = "Nowhere/Button";
             string[] texts = { "Guide-FirstGame1", "Guide-FirstGame2", "Guide-FirstGame3" };
             for (int i = 0; i < texts.Length; i++)
             {
@@ -303,7 +306,7 @@ public class SystemTests
     }
 
     [Fact]
-    public void TheRankIsUpdatedOnlyWhenStageOrLevelChangedAndAnUnansweredSaveEndsByExitTime()
+    public void TheRankIsUpdatedOnlyWhenStageOrLevelChangedAndAFailedSaveEndsAtOnce()
     {
         string folder = NewPlayer();
         Fresh.Run(dir =>
@@ -326,9 +329,7 @@ public class SystemTests
         {
             ToMenu(dir);
             File.WriteAllText(Path.Combine(dir, "leancloud.json"), "server down");
-            Play.Do("back", "wait 1", "click " + Dialog + "BtnYes", "wait 5.5");
-            Assert.False(Engine.QuitRequested);
-            Play.Do("wait 0.6");
+            Play.Do("back", "wait 1", "click " + Dialog + "BtnYes", "wait 0.1");
             Assert.True(Engine.QuitRequested);
             Assert.NotEqual(0, Persistence.LoadSave().StatData.User.OfflineTicks);
         }, folder);
@@ -341,6 +342,11 @@ public class SystemTests
         Fresh.Run(dir =>
         {
             ToMenu(dir);
+            int handlers = Internation.InitEvent.GetInvocationList().Length;
+            Play.Do("click " + Main + "Home/LevelCircle", "wait 1", "click " + Main + "Team/Btn_Start", "wait 4",
+                "click " + Main + "Btn_Pause", "wait 1", "click " + Main + "Menu/Border/Btn_Home", "wait 4");
+            // The first menu's panels no longer listen.
+            Assert.Equal(handlers, Internation.InitEvent.GetInvocationList().Length);
             Play.Do("click " + Main + "Home/Btn_Setting", "wait 1", "click " + Setting + "Btn_Language", "wait 1.1",
                 "click " + Setting + "Language/Panel/Language/ScrollView/Center/English", "wait 1");
             // The task rows are written when their panel opens.

@@ -23,6 +23,12 @@ namespace LeanCloud
             return this;
         }
 
+        public AVQuery<T> WhereNotEqualTo(string key, object value)
+        {
+            filters.Add(row => !row.ContainsKey(key) || AVStore.Compare(row[key], value) != 0);
+            return this;
+        }
+
         public AVQuery<T> WhereGreaterThanOrEqualTo(string key, object value)
         {
             filters.Add(row => row.ContainsKey(key) && row[key] != null && AVStore.Compare(row[key], value) >= 0);
