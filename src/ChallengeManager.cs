@@ -49,7 +49,7 @@ public static class ChallengeManager
     static void CheckDay()
     {
         Data.UserInfo user = Data.User;
-        int today = (int)(DateTime.Now.GetReally().Date.Ticks / TimeSpan.TicksPerDay);
+        int today = DateTime.Now.GetReally().DayNumber();
         if (user.ChallengeDate == today) return;
 
         if (user.ChallengeDate != 0)

@@ -9,4 +9,12 @@ public static class DateTimeExt
     {
         return time;
     }
+
+    /// <summary>
+    /// The date as a day count since 0001-01-01, as the daily resets save it (Day, ChallengeDate).
+    /// </summary>
+    public static int DayNumber(this DateTime time)
+    {
+        return (int)(time.Date.Ticks / TimeSpan.TicksPerDay);
+    }
 }

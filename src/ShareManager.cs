@@ -25,7 +25,7 @@ public class ShareManager : MonoBehaviour
 
         // The reset keys on the date, counted in days since 0001-01-01, so the same day a year
         // later is a new day.
-        int day = (int)(DateTime.Now.GetReally().Date.Ticks / TimeSpan.TicksPerDay);
+        int day = DateTime.Now.GetReally().DayNumber();
         Data.UserInfo data = Data.User;
         if (data.Day != day)
         {

@@ -39,7 +39,7 @@ public class RewardTests
 
     static int Yesterday()
     {
-        return (int)(DateTime.Now.AddDays(-1).Date.Ticks / TimeSpan.TicksPerDay);
+        return DateTime.Now.AddDays(-1).DayNumber();
     }
 
     [Fact]
