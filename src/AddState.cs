@@ -70,7 +70,7 @@ public class AddState
     }
 
     /// <summary>
-    /// Equipment TeamDMG and TeamSpeed count only for Global; flat Damge counts for Hero and
+    /// Equipment TeamDMG and TeamSpeed count only for Global; flat Damage counts for Hero and
     /// Player.
     /// </summary>
     public void SetEquip(Equip equip)
@@ -79,12 +79,12 @@ public class AddState
         switch (Type)
         {
             case StateType.Hero:
-                Damage += level.Damge;
+                Damage += level.Damage;
                 DamageIncrease += level.DamageIncrease;
                 BossDMG += level.BossDMG;
                 break;
             case StateType.Player:
-                Damage += level.Damge;
+                Damage += level.Damage;
                 DamageIncrease += level.DamageIncrease;
                 BossDMG += level.BossDMG;
                 Crit += level.Crit;

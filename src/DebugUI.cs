@@ -55,7 +55,7 @@ public class DebugUI
         // 动画调试条
         AnimBars[0] = new AnimationBar(UI.Find("Animation"), GameObject.Find("LiYa").GetComponent<SkeletonAnimation>());
         Transform animRoot = ui.Find("Anims");
-        HeroAI[] arr = HeroManager._Instance.Players;
+        HeroAI[] arr = HeroManager.Instance.Players;
         for (int i = 0; i < animRoot.childCount; i++)
         {
             // Rows with no matching hero are hidden and keep a null slot, which ShowUI skips.

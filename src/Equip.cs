@@ -105,9 +105,9 @@ public class Equip
         {
             Level = Levels[Lv];
         }
-        if (Level.Damge > 0)
+        if (Level.Damage > 0)
         {
-            sb.Append(string.Format("伤害:{0}  ", GHTool.ShowDoubleInShortString(Level.Damge)));
+            sb.Append(string.Format("伤害:{0}  ", GHTool.ShowDoubleInShortString(Level.Damage)));
         }
         if (Level.DamageIncrease > 0)
         {
@@ -163,7 +163,7 @@ public class EquipLevel
     [XmlAttribute("wh")]
     public int Worth;
     [XmlAttribute("de")]
-    public double Damge;
+    public double Damage;
     [XmlIgnore]
     public int DamageHex;
     [XmlAttribute("di")]
@@ -192,7 +192,7 @@ public class EquipLevel
     public EquipLevel() { }
 
     /// <summary>
-    /// Scales every percentage bonus by num for the suit bonus; ChipCost, Worth and flat Damge are
+    /// Scales every percentage bonus by num for the suit bonus; ChipCost, Worth and flat Damage are
     /// left at zero in the result.
     /// </summary>
     public static EquipLevel operator *(EquipLevel lv, float num)

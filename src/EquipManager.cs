@@ -10,7 +10,7 @@ public class EquipManager : MonoBehaviour
     public static List<Equip> EquipList;
 
     public static List<Equip> EquipsBag;
-    public static List<Equip> EquipsUesd;
+    public static List<Equip> EquipsUsed;
 
     //神器
     public static List<Equip> ArtifactList;
@@ -32,14 +32,14 @@ public class EquipManager : MonoBehaviour
         EquipList = Persistence.LoadEquips();
         List<Data.Equip> lists = Data.User.Equips;
         EquipsBag = new List<Equip>();
-        EquipsUesd = new List<Equip>();
+        EquipsUsed = new List<Equip>();
         ArtifactList = new List<Equip>();
         for (int i = 0; i < lists.Count; i++)
         {
             Data.Equip data = lists[i];
             Equip equip = GetEquip(data);
             // Owner -1 means unworn; unworn artifacts go to ArtifactList, other unworn gear to the
-            // bag. A worn artifact would land in EquipsUesd.
+            // bag. A worn artifact would land in EquipsUsed.
             if (equip.Owner == -1)
             {
                 if (equip.Type == EquipType.Artifact)
@@ -53,7 +53,7 @@ public class EquipManager : MonoBehaviour
             }
             else
             {
-                EquipsUesd.Add(equip);
+                EquipsUsed.Add(equip);
             }
         }
         Logger.INFO("初始化装备数据");
@@ -71,9 +71,9 @@ public class EquipManager : MonoBehaviour
             Equip equip = EquipsBag[i];
             lists.Add(new Data.Equip(equip.ID, equip.Lv, equip.Owner));
         }
-        for (int i = 0; i < EquipsUesd.Count; i++)
+        for (int i = 0; i < EquipsUsed.Count; i++)
         {
-            Equip equip = EquipsUesd[i];
+            Equip equip = EquipsUsed[i];
             lists.Add(new Data.Equip(equip.ID, equip.Lv, equip.Owner));
         }
         for (int i = 0; i < ArtifactList.Count; i++)
@@ -143,13 +143,13 @@ public class EquipManager : MonoBehaviour
     /// </summary>
     public static void ClearUsed()
     {
-        for (int i = 0; i < EquipsUesd.Count; i++)
+        for (int i = 0; i < EquipsUsed.Count; i++)
         {
-            Equip equip = EquipsUesd[i];
+            Equip equip = EquipsUsed[i];
             equip.Owner = -1;
         }
-        EquipsBag.AddRange(EquipsUesd);
-        EquipsUesd.Clear();
+        EquipsBag.AddRange(EquipsUsed);
+        EquipsUsed.Clear();
     }
 
     /// <summary>
@@ -159,9 +159,9 @@ public class EquipManager : MonoBehaviour
     {
         // Cleared first so slots emptied since the last match do not keep stale items.
         player.Chest = player.Shoe = player.Hat = player.Weapon = null;
-        for (int i = 0; i < EquipsUesd.Count; i++)
+        for (int i = 0; i < EquipsUsed.Count; i++)
         {
-            Equip n = EquipsUesd[i];
+            Equip n = EquipsUsed[i];
             if (n.Owner == 0)
             {
                 switch (n.Type)
@@ -223,9 +223,9 @@ public class EquipManager : MonoBehaviour
     /// </summary>
     public static void Equip(PlayerInfo player, EquipLevel level)
     {
-        if (level.Damge > 0)
+        if (level.Damage > 0)
         {
-            player.State.Damage += level.Damge;
+            player.State.Damage += level.Damage;
         }
         if (level.DamageIncrease > 0)
         {
@@ -273,9 +273,9 @@ public class EquipManager : MonoBehaviour
     {
         hero.Chest = hero.Weapon = hero.Hat = hero.Shoe = null;
         int ownerID = hero.ID + 1;
-        for (int i = 0; i < EquipsUesd.Count; i++)
+        for (int i = 0; i < EquipsUsed.Count; i++)
         {
-            Equip n = EquipsUesd[i];
+            Equip n = EquipsUsed[i];
             if (n.Owner == ownerID)
             {
                 switch (n.Type)
@@ -331,9 +331,9 @@ public class EquipManager : MonoBehaviour
     /// </summary>
     public static void Equip(HeroInfo hero, EquipLevel level)
     {
-        if (level.Damge > 0)
+        if (level.Damage > 0)
         {
-            hero.HeroState.Damage += level.Damge;
+            hero.HeroState.Damage += level.Damage;
         }
         if (level.TeamDMG > 0)
         {

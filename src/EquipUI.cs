@@ -248,9 +248,9 @@ public class EquipUI
         ParamObjsArt.Clear();
 
         var level = TargetEquip.Level;
-        if (level.Damge > 0)
+        if (level.Damage > 0)
         {
-            AddParam("DMG", GHTool.ShowDoubleInShortString(level.Damge));
+            AddParam("DMG", GHTool.ShowDoubleInShortString(level.Damage));
         }
         if (level.DamageIncrease > 0)
         {
@@ -351,9 +351,9 @@ public class EquipUI
         {
             // A row appears when either item has the stat, so a stat the new item lacks still
             // shows as a drop. For example, 0 against 5% gives a red -5.0%.
-            if ((TargetEquip.Level.Damge > 0) || (targetOld.Level.Damge > 0))
+            if ((TargetEquip.Level.Damage > 0) || (targetOld.Level.Damage > 0))
             {
-                AddParamDouble("DMG", TargetEquip.Level.Damge, targetOld.Level.Damge);
+                AddParamDouble("DMG", TargetEquip.Level.Damage, targetOld.Level.Damage);
             }
             if ((TargetEquip.Level.DamageIncrease > 0) || (targetOld.Level.DamageIncrease > 0))
             {
@@ -394,9 +394,9 @@ public class EquipUI
         }
         else
         {
-            if (TargetEquip.Level.Damge > 0)
+            if (TargetEquip.Level.Damage > 0)
             {
-                AddParamDouble("DMG", TargetEquip.Level.Damge);
+                AddParamDouble("DMG", TargetEquip.Level.Damage);
             }
             if (TargetEquip.Level.DamageIncrease > 0)
             {
@@ -492,9 +492,9 @@ public class EquipUI
 
         var result = string.Empty;
         var head = Internation.GetProperty("TxtSuit");
-        if (param.Damge > 0)
+        if (param.Damage > 0)
         {
-            result = string.Format("{0} {1}+{2}", head, Internation.GetProperty("DMG"), param.Damge.ToString("p1"));
+            result = string.Format("{0} {1}+{2}", head, Internation.GetProperty("DMG"), param.Damage.ToString("p1"));
         }
         if (param.DamageIncrease > 0)
         {
@@ -594,9 +594,9 @@ public class EquipUI
         }
         if ((targetOld != null) && (targetOld != TargetEquip))
         {
-            if ((TargetEquip.Level.Damge > 0) || (targetOld.Level.Damge > 0))
+            if ((TargetEquip.Level.Damage > 0) || (targetOld.Level.Damage > 0))
             {
-                AddParamDouble("DMG", TargetEquip.Level.Damge, targetOld.Level.Damge);
+                AddParamDouble("DMG", TargetEquip.Level.Damage, targetOld.Level.Damage);
             }
             if ((TargetEquip.Level.TeamDMG > 0) || (targetOld.Level.TeamDMG > 0))
             {
@@ -625,9 +625,9 @@ public class EquipUI
         }
         else
         {
-            if (TargetEquip.Level.Damge > 0)
+            if (TargetEquip.Level.Damage > 0)
             {
-                AddParamDouble("DMG", TargetEquip.Level.Damge);
+                AddParamDouble("DMG", TargetEquip.Level.Damage);
             }
             if (TargetEquip.Level.TeamDMG > 0)
             {
@@ -763,9 +763,9 @@ public class EquipUI
         var next = TargetEquip.GetNextLv();
         // Rows are chosen by the next level's values, so a stat that first appears at the next
         // level is listed with its current value of 0.
-        if (next.Damge > 0)
+        if (next.Damage > 0)
         {
-            AddParamLvUp("DMG", GHTool.ShowDoubleInShortString(level.Damge), GHTool.ShowDoubleInShortString(next.Damge));
+            AddParamLvUp("DMG", GHTool.ShowDoubleInShortString(level.Damage), GHTool.ShowDoubleInShortString(next.Damage));
         }
         if (next.DamageIncrease > 0)
         {
@@ -891,12 +891,12 @@ public class EquipUI
             // bag.
             if (eqRemove != null)
             {
-                EquipManager.EquipsUesd.Remove(eqRemove);
+                EquipManager.EquipsUsed.Remove(eqRemove);
                 EquipManager.EquipsBag.Add(eqRemove);
                 eqRemove.Owner = -1;
             }
             EquipManager.EquipsBag.Remove(TargetEquip);
-            EquipManager.EquipsUesd.Add(TargetEquip);
+            EquipManager.EquipsUsed.Add(TargetEquip);
             // Owner encoding: -1 means in the bag, 0 means the player, and hero ID + 1 means that
             // hero. For example, hero 0 is stored as 1, so it never collides with the player.
             TargetEquip.Owner = 0;
@@ -928,12 +928,12 @@ public class EquipUI
             }
             if (eqRemove != null)
             {
-                EquipManager.EquipsUesd.Remove(eqRemove);
+                EquipManager.EquipsUsed.Remove(eqRemove);
                 EquipManager.EquipsBag.Add(eqRemove);
                 eqRemove.Owner = -1;
             }
             EquipManager.EquipsBag.Remove(TargetEquip);
-            EquipManager.EquipsUesd.Add(TargetEquip);
+            EquipManager.EquipsUsed.Add(TargetEquip);
             TargetEquip.Owner = Hero.ID + 1;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
@@ -973,7 +973,7 @@ public class EquipUI
                     Player.Shoe = null;
                     break;
             }
-            EquipManager.EquipsUesd.Remove(TargetEquip);
+            EquipManager.EquipsUsed.Remove(TargetEquip);
             Data.User.Chip += TargetEquip.Level.Worth;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
@@ -996,7 +996,7 @@ public class EquipUI
                     Hero.Shoe = null;
                     break;
             }
-            EquipManager.EquipsUesd.Remove(TargetEquip);
+            EquipManager.EquipsUsed.Remove(TargetEquip);
             Data.User.Chip += TargetEquip.Level.Worth;
             GlobalState.UpdateState(); //计算属性
             Main.ResetEquipList(Method);
@@ -1027,7 +1027,7 @@ public class EquipUI
                     Player.Shoe = null;
                     break;
             }
-            EquipManager.EquipsUesd.Remove(TargetEquip);
+            EquipManager.EquipsUsed.Remove(TargetEquip);
             EquipManager.EquipsBag.Add(TargetEquip);
             TargetEquip.Owner = -1;
             GlobalState.UpdateState(); //计算属性
@@ -1051,7 +1051,7 @@ public class EquipUI
                     Hero.Shoe = null;
                     break;
             }
-            EquipManager.EquipsUesd.Remove(TargetEquip);
+            EquipManager.EquipsUsed.Remove(TargetEquip);
             EquipManager.EquipsBag.Add(TargetEquip);
             TargetEquip.Owner = -1;
             GlobalState.UpdateState(); //计算属性

@@ -61,7 +61,7 @@ public class EvolutionManager : MonoBehaviour
         HeroManager.Init();
         PlayerManager.LoadGlobal();
 
-        GameStat.Evolut();
+        GameStat.Evolve();
     }
 
     /// <summary>

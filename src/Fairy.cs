@@ -57,7 +57,7 @@ public class Fairy : MonoBehaviour
     {
         // Called by iTween's oncomplete through its name string, so the method name must stay
         // "Leave".
-        LevelManager.Instance.ResetFariy();
+        LevelManager.Instance.ResetFairy();
         gameObject.SetActive(false);
     }
 
@@ -65,7 +65,7 @@ public class Fairy : MonoBehaviour
     {
         // Stops the path first so that Leave does not also run and reset the fairy a second time.
         iTween.Stop(gameObject);
-        LevelManager.Instance.ResetFariy();
+        LevelManager.Instance.ResetFairy();
         GameStat.GetFairy();
         gameObject.SetActive(false);
         PoolManager.GetParticle(PrefabKey.FX.DeathFairy, transform.position, 3);

@@ -21,7 +21,7 @@ public class GameStat
     /// <summary>
     /// 角色进化
     /// </summary>
-    public static void Evolut()
+    public static void Evolve()
     {
         Stats.Evolution++;
         TaskManager.Notify(TaskType.Evolution, 1);

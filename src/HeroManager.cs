@@ -4,13 +4,13 @@ using UnityEngine.SceneManagement;
 
 public class HeroManager : MonoBehaviour {
 
-	public static HeroManager _Instance;
+	public static HeroManager Instance;
 	public static List<HeroData> All;
 	public static List<HeroInfo> Heroes;
 	public HeroAI[] Players;
 
 	void Start () {
-		_Instance = this;
+		Instance = this;
 		Init();
 		SpawnHero();
 	}

@@ -156,7 +156,7 @@ public class HeroUI
         UpdateUI();
     }
 
-    void ChoiseHero(int index)
+    void ChooseHero(int index)
     {
         if (Data.User.HeroLevels[index] == 0) return;
 
@@ -256,7 +256,7 @@ public class HeroUI
 
             UIEventListener.Get(UI.Find("Icon").gameObject).onClick = delegate(GameObject sender)
             {
-                HeroUI.ChoiseHero(Index);
+                HeroUI.ChooseHero(Index);
             };
             UIController.RegisteredCallBack(BtnLvUp.transform, delegate()
             {

@@ -58,12 +58,12 @@ public class HomeUI
 			aObj.name = string.Format("Level{0:000}",i);
 
 
-			GameObject circlrObj = GameObject.Instantiate(PrefabList.UI.LevelItemCenter);
-			Transform circleTran = circlrObj.transform;
+			GameObject circleObj = GameObject.Instantiate(PrefabList.UI.LevelItemCenter);
+			Transform circleTran = circleObj.transform;
 			circleTran.parent = tranCircleCenter;
 			circleTran.localScale = Vector3.one;
 			circleTran.localPosition = new Vector3((i - 1) * 150, -50, 0);
-			circlrObj.name = string.Format("Level{0:000}", i);
+			circleObj.name = string.Format("Level{0:000}", i);
 
 			if(i >level + Config.Instance.LayerMax)
 			{
@@ -92,7 +92,7 @@ public class HomeUI
 			}
 
 			// Items index i holds level i+1, so LevelIndex + 1 is the level number used in
-			// ChoiseLevel.
+			// ChooseLevel.
 			Items.Add(new LevelItem(i,aTran,circleTran));
 		}
 
@@ -149,7 +149,7 @@ public class HomeUI
 
 		UIEventListener.Get(UI.Find("LevelCircle").gameObject).onClick = (GameObject sender) =>
 		{
-			ChoiseLevel();
+			ChooseLevel();
 		};
 
 		Internation.InitEvent +=InitLanguage;
@@ -184,12 +184,12 @@ public class HomeUI
 			// that ends on the centred item doesn't start a level.
 			if (pressCenter && inc < 3)
 			{
-				ChoiseLevel();
+				ChooseLevel();
 			}
 		}
 	}
 
-    void ChoiseLevel ()
+    void ChooseLevel ()
     {
         ShowUI(false);
         LevelManager.LevelNumber = LevelIndex + 1;

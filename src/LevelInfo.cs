@@ -31,7 +31,7 @@ public class LevelInfo
 
     // 离线收益：参考DPS与每分钟金币
     [XmlAttribute("do")]
-    public double DSPOffline;
+    public double DPSOffline;
     [XmlAttribute("go")]
     public double GoldOffline;
 

@@ -45,7 +45,7 @@ public class LevelManager : MonoBehaviour
     public float Soul;
 
     float spawnTime;
-    // 0 while a fairy is out (the timer waits for ResetFariy)
+    // 0 while a fairy is out (the timer waits for ResetFairy)
     float fairyTime;
     float dpsTime;
 
@@ -58,7 +58,7 @@ public class LevelManager : MonoBehaviour
     {
         Init();
         StartLevel();
-        ResetFariy();
+        ResetFairy();
     }
 
     void Update()
@@ -88,7 +88,7 @@ public class LevelManager : MonoBehaviour
         if (dpsTime <= 0)
         {
             dpsTime = 1;
-            GameStat.DPS(HeroManager._Instance.DPS());
+            GameStat.DPS(HeroManager.Instance.DPS());
         }
     }
 
@@ -103,7 +103,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// The stage at index (0 is stage 1). Past the table the enemies, boss, count, goblin chance
     /// and drops repeat the table's rows in turn, and HP and gold keep growing from the last row:
-    /// HP (and DSPOffline) times Increase_HP, gold (and GoldOffline) times Increase_Gold per stage.
+    /// HP (and DPSOffline) times Increase_HP, gold (and GoldOffline) times Increase_Gold per stage.
     /// </summary>
     public static LevelInfo LoadLevel(int index)
     {
@@ -125,7 +125,7 @@ public class LevelManager : MonoBehaviour
         level.Drops = row.Drops;
         level.EnemyHP = last.EnemyHP * hp;
         level.BossHP = last.BossHP * hp;
-        level.DSPOffline = last.DSPOffline * hp;
+        level.DPSOffline = last.DPSOffline * hp;
         level.EnemyGolds = last.EnemyGolds * gold;
         level.BossGolds = last.BossGolds * gold;
         level.GoldOffline = last.GoldOffline * gold;
@@ -312,7 +312,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// The fairy left or was hit: the next one comes in 20 to 40 seconds.
     /// </summary>
-    public void ResetFariy()
+    public void ResetFairy()
     {
         fairyTime = UnityEngine.Random.Range(FairyMin, FairyMax);
     }

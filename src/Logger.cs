@@ -13,7 +13,7 @@ public static class Logger
         Debug.Log("[INFO] " + msg);
     }
 
-    public static void WARM(string msg)
+    public static void WARN(string msg)
     {
         Debug.Log("[WARN] " + msg);
     }

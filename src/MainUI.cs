@@ -75,7 +75,7 @@ public class MainUI : MonoBehaviour
         UIEventListener.Get(UI.Find("StatuBar/Btn_Share").gameObject).onClick = delegate(GameObject sender)
         {
             AudioManager.Play(AudioList.UI_Clcik, 1f);
-            ShareManager.Intance.ShowShareMenu();
+            ShareManager.Instance.ShowShareMenu();
         };
 
 

@@ -69,7 +69,7 @@ public class OfflineUI
 				{
 					// The curve's input is the player's DPS relative to the level's offline DPS;
 					// e.g. 90 minutes with GoldOffline 10 and curve 1.5 gives 1350 gold.
-					curve = config.OfflineCurve.Evaluate((float)(data.Dps / MainUI.Level.DSPOffline));
+					curve = config.OfflineCurve.Evaluate((float)(data.Dps / MainUI.Level.DPSOffline));
 				}
 				GoldReward = time2 * MainUI.Level.GoldOffline * curve;
 			}

@@ -244,7 +244,7 @@ public class PlayerManager : MonoBehaviour {
     }
 
     //升1级增加的攻击力
-    public static double NeedGold(int curLv)
+    public static double GetLvUpDMG(int curLv)
     {
         return Compute2Lv(curLv + 1) - Compute2Lv(curLv);
     }

@@ -49,7 +49,7 @@ public class PlayerUI
     private GameObject NewEquip;
     private GameObject NewArtifact;
     private int TabIndex;
-    private SKillItemUI[] SkillItems;
+    private SkillItemUI[] SkillItems;
     private EquipItem[] EquipItems;
     private ArtifactItem[] ArtifactItems;
 
@@ -118,29 +118,29 @@ public class PlayerUI
 
         UIEventListener.Get(TabSkill.gameObject).onClick = (sender) =>
         {
-            ChoiseTab(0);
+            ChooseTab(0);
         };
         UIEventListener.Get(TabEquip.gameObject).onClick = (sender) =>
         {
-            ChoiseTab(1);
+            ChooseTab(1);
         };
         UIEventListener.Get(TabArtifact.gameObject).onClick = (sender) =>
         {
-            ChoiseTab(2);
+            ChooseTab(2);
         };
 
         // Skill
         List<SkillInfo> infos = PlayInfo.Skills;
-        SkillItems = new SKillItemUI[7];
+        SkillItems = new SkillItemUI[7];
         Transform list = UI.Find("ListPanel/SkillList/ScrollView/Center");
         // Rows 0 to 5 assume SkillInfos holds at least 6 entries; fewer would throw here.
         for (int i = 0; i < 6; ++i)
         {
-            SkillItems[i] = new SKillItemUI(list, i, infos[i]);
+            SkillItems[i] = new SkillItemUI(list, i, infos[i]);
         }
         // The seventh row is bound to the last skill info and is the only row given the evolution
         // dialog; its button opens that dialog instead of upgrading.
-        SkillItems[6] = new SKillItemUI(list, 6, infos[infos.Count - 1], EvoDialog);
+        SkillItems[6] = new SkillItemUI(list, 6, infos[infos.Count - 1], EvoDialog);
 
         // Equipment
         Transform equips = UI.Find("Role/Equips");
@@ -295,7 +295,7 @@ public class PlayerUI
         LabDMG.text = string.Format("DGM:{0}", PlayInfo.AD.ShowDoubleInShortString());
         // The stored level is zero-based; the label shows it plus one, e.g. stored 0 reads "Lv.1".
         LabLv.text = string.Format("Lv.{0}", info.DamageLv + 1);
-        LabNextDMG.text = string.Format("+{0} DMG", (PlayerManager.NeedGold(info.DamageLv)).ShowDoubleInShortString());
+        LabNextDMG.text = string.Format("+{0} DMG", (PlayerManager.GetLvUpDMG(info.DamageLv)).ShowDoubleInShortString());
         LvUpGold = PlayerManager.ComputeMultipleGold(1);
         LabLv1Gold.text = LvUpGold.ShowDoubleInShortString();
         // Prices for the x10 and x100 buttons are computed only while their cost labels are
@@ -330,7 +330,7 @@ public class PlayerUI
 
     // Tab
     // 0:skill 1:equipment 2:artifact
-    private void ChoiseTab(int tab)
+    private void ChooseTab(int tab)
     {
         // Clicking the current tab does nothing, so no sound plays and the state is not reset.
         if (tab != TabIndex)
@@ -383,7 +383,7 @@ public class PlayerUI
     /// <summary>
     /// One row of the skill list, created from a prefab and placed down the list by its index.
     /// </summary>
-    class SKillItemUI
+    class SkillItemUI
     {
         const int Offset = -125;
         private int Index;
@@ -406,7 +406,7 @@ public class PlayerUI
         private EvolutionDialog EvoDialog;
         private ParticleSystem LvUpFx;
 
-        public SKillItemUI(Transform ListView, int index, SkillInfo info, EvolutionDialog evo = null)
+        public SkillItemUI(Transform ListView, int index, SkillInfo info, EvolutionDialog evo = null)
         {
             Index = index;
             Info = info;
@@ -781,8 +781,8 @@ public class PlayerUI
             StringBuilder sb = new StringBuilder();
             int count = 0;
 
-            if (level.Damge > 0 && count < MaxLine)
-                sb.AppendLine(AddParam(ref count, "DMG", level.Damge.ShowDoubleInShortString()));
+            if (level.Damage > 0 && count < MaxLine)
+                sb.AppendLine(AddParam(ref count, "DMG", level.Damage.ShowDoubleInShortString()));
 
             if (level.DamageIncrease > 0 && count < MaxLine)
                 sb.AppendLine(AddParam(ref count, "DPS", level.DamageIncrease.ToString("p1")));

@@ -59,7 +59,7 @@ public class Purchaser : IStoreListener {
 			// If the look up found a product for this device's store and that product is ready to be sold ... 
 			if(product != null && product.availableToPurchase)
 			{
-				Logger.WARM( string.Format( "Purchasing product asychronously: '{0}'", product.definition.id ) );
+				Logger.WARN( string.Format( "Purchasing product asychronously: '{0}'", product.definition.id ) );
 				// ... buy the product. Expect a response either through ProcessPurchase or OnPurchaseFailed asynchronously.
 				m_StoreController.InitiatePurchase(product);
 			}
@@ -67,14 +67,14 @@ public class Purchaser : IStoreListener {
 			else
 			{
 				// ... report the product look-up failure situation  
-				Logger.WARM("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
+				Logger.WARN("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
 			}
 		}
 		// Otherwise ...
 		else
 		{
 			// ... report the fact Purchasing has not succeeded initializing yet. Consider waiting longer or retrying initiailization.
-			Logger.WARM("BuyProductID FAIL. Not initialized.");
+			Logger.WARN("BuyProductID FAIL. Not initialized.");
 		}
 	}
 
@@ -83,30 +83,30 @@ public class Purchaser : IStoreListener {
 
 		if (!IsInitialized())
 		{
-			Logger.WARM("RestorePurchases FAIL. Not initialized.");
+			Logger.WARN("RestorePurchases FAIL. Not initialized.");
 			return;
 		}
 
 		if (Application.platform == RuntimePlatform.IPhonePlayer || 
 			Application.platform == RuntimePlatform.OSXPlayer)
 		{
-			Logger.WARM("RestorePurchases started ...");
+			Logger.WARN("RestorePurchases started ...");
 
 			var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
 
 			apple.RestoreTransactions((result) => {
-				Logger.WARM("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
+				Logger.WARN("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
 			});
 		}
 		else
 		{
-			Logger.WARM("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
+			Logger.WARN("RestorePurchases FAIL. Not supported on this platform. Current = " + Application.platform);
 		}
 	}
 
 	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
 	{
-		Logger.WARM ("OnInitialized: PASS");
+		Logger.WARN ("OnInitialized: PASS");
 
 		// Overall Purchasing system, configured with products for this application.
 		m_StoreController = controller;
@@ -118,7 +118,7 @@ public class Purchaser : IStoreListener {
 		for( int i = 0; i < products.Length; i++ )
 		{
 			var m = products[i].metadata;
-			Logger.WARM( string.Format( "\nTitle:{0} \nDesc:{1} \nPrice:{2}", m.localizedTitle, m.localizedDescription, m.localizedPriceString ) );
+			Logger.WARN( string.Format( "\nTitle:{0} \nDesc:{1} \nPrice:{2}", m.localizedTitle, m.localizedDescription, m.localizedPriceString ) );
 			list[i].Price = (float) m.localizedPrice;
 			list[i].PriceStr = m.localizedPriceString;
 		}
@@ -127,7 +127,7 @@ public class Purchaser : IStoreListener {
 
 	public void OnInitializeFailed(InitializationFailureReason error)
 	{
-		Logger.WARM("OnInitializeFailed InitializationFailureReason:" + error);
+		Logger.WARN("OnInitializeFailed InitializationFailureReason:" + error);
 		ShopManager.CanUse = false;
 	}
 
@@ -142,7 +142,7 @@ public class Purchaser : IStoreListener {
 
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 	{
-		Logger.WARM (string.Format ("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}",
+		Logger.WARN (string.Format ("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}",
 			product.definition.storeSpecificId, failureReason));
 	}
 }

@@ -145,7 +145,7 @@ public class RankUI
             {
                 case 1:
                     lbRank.text = "1st";
-                    color = ColorTool.Frist;
+                    color = ColorTool.First;
                     break;
                 case 2:
                     lbRank.text = "2nd";

@@ -323,7 +323,7 @@ public class SettingUI
 
             Check = UI.Find("Check").gameObject;
 
-            UIEventListener.Get(UI.gameObject).onClick = ChoiseLanguage;
+            UIEventListener.Get(UI.gameObject).onClick = ChooseLanguage;
 
             ShowUI();
         }
@@ -333,7 +333,7 @@ public class SettingUI
             Check.SetActive(Internation.LocalLanguage == Language);
         }
 
-        private void ChoiseLanguage(GameObject sender)
+        private void ChooseLanguage(GameObject sender)
         {
             // Changing the language comes first so ShowUI sees the new LocalLanguage.
             Internation.ChangeLanguage(Language);

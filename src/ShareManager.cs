@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class ShareManager : MonoBehaviour
 {
-    public static ShareManager Intance;
+    public static ShareManager Instance;
     private ShareSDK ssdk;
 
     public string URL = "https://play.google.com/store/apps/details?id=com.syravel.tapdevil";
@@ -17,7 +17,7 @@ public class ShareManager : MonoBehaviour
     private void Start()
     {
         // Assigned in Start, not Awake, so other scripts' Awake methods cannot read it yet.
-        Intance = this;
+        Instance = this;
 
         ssdk = gameObject.GetComponent<ShareSDK>();
         ssdk.shareHandler = new ShareSDK.EventHandler(OnShareResultHandler);

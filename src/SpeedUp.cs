@@ -9,7 +9,7 @@ public class SpeedUp : Skill
     public override void StartSkill()
     {
 
-        var heroAIs = HeroManager._Instance.Players;
+        var heroAIs = HeroManager.Instance.Players;
         foreach (var item in heroAIs)
         {
             HeroInfo heroInfo = item.Info;
@@ -23,7 +23,7 @@ public class SpeedUp : Skill
 
     public override void EndSkill()
     {
-        var heroAIs = HeroManager._Instance.Players;
+        var heroAIs = HeroManager.Instance.Players;
         foreach (var item in heroAIs)
         {
             HeroInfo heroInfo = item.Info;

@@ -38,7 +38,7 @@ public class TeamUI
             int index = i;
             UIEventListener.Get(HeroItems[index].mGo).onClick = delegate(GameObject sender)
             {
-                ChoiseHero(sender, index);
+                ChooseHero(sender, index);
             };
         }
 
@@ -143,7 +143,7 @@ public class TeamUI
     /// Clicking an unlocked hero toggles it in or out of the team; clicks on locked heroes do
     /// nothing.
     /// </summary>
-    public void ChoiseHero(GameObject sender, int index)
+    public void ChooseHero(GameObject sender, int index)
     {
         Data.UserInfo user = Data.User;
 
@@ -201,7 +201,7 @@ public class TeamUI
 
     /// <summary>
     /// Removes a hero by clicking its team slot; it does the same steps as the removal branch of
-    /// ChoiseHero.
+    /// ChooseHero.
     /// </summary>
     public void RemoveTeam(int index)
     {

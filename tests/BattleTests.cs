@@ -115,7 +115,7 @@ public class BattleTests
         {
             Play.Start(dir);
             Play.Do("wait 8", "click " + UI + "Home/LevelCircle", "wait 1", "click " + UI + "Team/Btn_Start", "wait 4");
-            HeroAI[] heroes = HeroManager._Instance.Players;
+            HeroAI[] heroes = HeroManager.Instance.Players;
             Assert.Equal(2, heroes.Length);
             Assert.Equal(PrefabKey.Shell.Shell_LieMoRen, heroes[1].Shell);
             // The thrower's shell flies to the enemy and hits as it reaches its body.

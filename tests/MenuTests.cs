@@ -40,7 +40,7 @@ public class MenuTests
     static int Lists(Equip equip)
     {
         int count = 0;
-        foreach (var list in new[] { EquipManager.EquipsBag, EquipManager.EquipsUesd, EquipManager.ArtifactList })
+        foreach (var list in new[] { EquipManager.EquipsBag, EquipManager.EquipsUsed, EquipManager.ArtifactList })
         {
             count += list.FindAll(e => e == equip).Count;
         }
@@ -198,7 +198,7 @@ public class MenuTests
 
             Play.Do("click " + Team + "Btn_Start", "wait 4");
             Assert.Equal("Game\n", Play.Do("scene"));
-            HeroAI[] fighters = HeroManager._Instance.Players;
+            HeroAI[] fighters = HeroManager.Instance.Players;
             Assert.Equal(new[] { 2, 3, 4 }, Array.ConvertAll(fighters, ai => ai.Info.Index));
         });
     }
@@ -402,7 +402,7 @@ public class MenuTests
             Play.Do("click " + Home + "Btn_Player", "wait 1", "click " + Player + "ListPanel/Tab_Equipment", "wait 1");
             Play.Do("click " + Bag + "EquipItem(Clone)", "wait 1", "click " + Item + "Btn_Equip", "wait 1");
             Assert.Equal(1, Lists(hat));
-            Assert.Contains(hat, EquipManager.EquipsUesd);
+            Assert.Contains(hat, EquipManager.EquipsUsed);
             Play.Do("click " + Role + "Equips/Child3", "wait 1", "click " + Item + "Btn_Remove", "wait 1");
             Assert.Equal(1, Lists(hat));
             Assert.Contains(hat, EquipManager.EquipsBag);
@@ -428,7 +428,7 @@ public class MenuTests
             Play.Start(dir);
             Play.Do("wait 8");
             Assert.Equal(new[] { 301 }, EquipManager.EquipsBag.ConvertAll(e => e.ID));
-            Assert.Empty(EquipManager.EquipsUesd);
+            Assert.Empty(EquipManager.EquipsUsed);
             Assert.Null(PlayerManager.Info.Hat);
         }, folder);
     }

@@ -214,7 +214,7 @@ public class RewardTests
             LevelInfo level = LevelManager.LoadLevel(0);
             Data.User.OfflineTicks -= 2 * TimeSpan.TicksPerDay;
             // Four times the stage's offline DPS: the curve gives 2.
-            Data.User.Dps = 4 * level.DSPOffline;
+            Data.User.Dps = 4 * level.DPSOffline;
             Play.Do("wait 8", "click " + M + "Home/Btn_Offline", "wait 3");
             double reward = 1440 * level.GoldOffline * 2;
             Assert.Equal(reward, OfflineUI.GoldReward, 6);

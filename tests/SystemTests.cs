@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Loading, settings and language, rank, guides, exit and the save (issue 7).</summary>
+/// <summary>Loading, settings and language, rank, guides, exit and the save.</summary>
 public class SystemTests
 {
     const string Main = "MainUI/Main/";
@@ -190,7 +190,7 @@ public class SystemTests
             Transform mine = GameHost.Lookup(RankList).transform.GetChild(2);
             Assert.True(mine.Find("Check").gameObject.activeSelf);
             Assert.Equal(Color.green, mine.Find("Name").GetComponent<UILabel>().color);
-            Assert.Equal(ColorTool.Frist, GameHost.Lookup(RankList).transform.GetChild(0).Find("Name").GetComponent<UILabel>().color);
+            Assert.Equal(ColorTool.First, GameHost.Lookup(RankList).transform.GetChild(0).Find("Name").GetComponent<UILabel>().color);
         }, folder);
     }
 
