@@ -140,7 +140,7 @@ public class ChallengeUI
         go.transform.localPosition = Pos;
         go.SetActive(true);
 
-        Vector3 target = (Vector3)go.GetComponent<GoldChest>().Target;
+        Vector3 target = go.GetComponent<GoldChest>().Target;
 
         Vector3 center = (target - Pos) / 2 + Pos;
         // The midpoint is pushed 60 to 120 units left or right and up to 50 up or down, so each

@@ -714,7 +714,7 @@ public class EquipUI
 
     private void AddParam(string name, string now, string offset, bool isUp = true)
     {
-        var item = PoolManager.GetObject(505);
+        var item = PoolManager.GetObject((int)PrefabKey.UI.ParamItem);
         item.transform.parent = ListView;
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = new Vector3(0, StartY + index++ * OffsetY);
@@ -732,7 +732,7 @@ public class EquipUI
     /// </summary>
     private void AddParam(string name, string now)
     {
-        var item = PoolManager.GetObject(505);
+        var item = PoolManager.GetObject((int)PrefabKey.UI.ParamItem);
         item.transform.parent = ListViewArt;
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = new Vector3(0, StartY + index++ * OffsetY);
@@ -818,7 +818,7 @@ public class EquipUI
     //添加升级信息
     private void AddParamLvUp(string name, string now, string next)
     {
-        var item = PoolManager.GetObject(506);
+        var item = PoolManager.GetObject((int)PrefabKey.UI.ParamItemLvUp);
         item.transform.parent = ListViewLvUp;
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = new Vector3(0, StartY + index2++ * OffsetY);

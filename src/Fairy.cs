@@ -71,7 +71,7 @@ public class Fairy : MonoBehaviour
         PoolManager.GetParticle(PrefabKey.FX.DeathFairy, transform.position, 3);
         AudioManager.Play(AudioList.FX_ClickFairy, 1.0f);
 
-        GameObject go = PoolManager.GetObject(600);
+        GameObject go = PoolManager.GetObject((int)PrefabKey.Other.Chest);
         // Position is read after SetActive(false); the transform still holds the last position.
         Vector3 pos2 = transform.position;
         pos2.y -= 0.35f;

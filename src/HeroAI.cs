@@ -65,7 +65,7 @@ public class HeroAI : MonoBehaviour {
 	}
 
 	void Event ( Spine.AnimationState state, int trackIndex, Spine.Event e ) {
-		if ( Shell == 0 ) {
+		if ( Shell == PrefabKey.Shell.Null ) {
 			Attack();
 		} else {
 			GameObject shell = PoolManager.GetObject( (int) Shell );

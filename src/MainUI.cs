@@ -298,7 +298,7 @@ public class MainUI : MonoBehaviour
     /// </summary>
     public void FlyToTarget()
     {
-        GameObject go = PoolManager.GetObject(509);
+        GameObject go = PoolManager.GetObject((int)PrefabKey.UI.IconDiamond);
         go.transform.parent = ShareIcon.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;
@@ -307,7 +307,7 @@ public class MainUI : MonoBehaviour
         go.SetActive(true);
 
         Vector3 start = go.transform.localPosition;
-        Vector3 end = (Vector3)go.GetComponent<GoldChest>().Target;
+        Vector3 end = go.GetComponent<GoldChest>().Target;
 
         Vector3[] paths = new Vector3[] { start, end };
         iTween.MoveTo(go, iTween.Hash("path", paths, "delay", 0.5f, "time", 0.8f, "easetype", iTween.EaseType.linear, "movetopath", false,

@@ -274,7 +274,7 @@ public class OfflineUI
 
 	void FlyToTarget(Vector3 start, double gold)
     {
-        GameObject target = PoolManager.GetObject(503);
+        GameObject target = PoolManager.GetObject((int)PrefabKey.UI.IconGold);
         target.transform.parent = GoldMask;
         target.transform.localScale = Vector3.one;
         target.SetActive(true);

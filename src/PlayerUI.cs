@@ -548,7 +548,7 @@ public class PlayerUI
         public InventoryItem(Transform ListView, int index, MainUI main)
         {
             Main = main;
-            mGo = PoolManager.GetObject(504);
+            mGo = PoolManager.GetObject((int)PrefabKey.UI.EquipItem);
             mGo.SetActive(true);
             UI = mGo.transform;
             UI.parent = ListView;
@@ -677,7 +677,7 @@ public class PlayerUI
             Equip = equ;
             LabDMG = dmg;
 
-            mGo = PoolManager.GetObject(511);
+            mGo = PoolManager.GetObject((int)PrefabKey.UI.ArtifactItem);
             mGo.SetActive(true);
 
             UI = mGo.transform;

@@ -228,7 +228,7 @@ public class SettingUI
 
             for (int i = 0; i < Titles.Length; i++)
             {
-                Transform dataItem = PoolManager.GetObject(507).transform;
+                Transform dataItem = PoolManager.GetObject((int)PrefabKey.UI.DataText).transform;
                 dataItem.gameObject.SetActive(true);
                 dataItem.parent = ListView;
                 dataItem.localScale = Vector3.one;

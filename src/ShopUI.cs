@@ -276,7 +276,7 @@ public class ShopUI
         ui.SetActive(true);
 
         Vector3 startPos = ui.transform.localPosition;
-        Vector3 endPos = (Vector3)ui.GetComponent<GoldChest>().Target;
+        Vector3 endPos = ui.GetComponent<GoldChest>().Target;
 
         // The midpoint is pushed 60-120 units left or right and up to 50 up or down, so each
         // flight bends differently.

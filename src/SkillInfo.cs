@@ -69,7 +69,7 @@ public class SkillInfo
     /// </summary>
     public SkillInfo(byte id, string spriteName)
     {
-        this.ID = (int)id;
+        this.ID = id;
         this.SpriteName = spriteName;
     }
 

@@ -178,7 +178,7 @@ public class TaskUI
 
         void FlyToTarget()
         {
-            GameObject go = PoolManager.GetObject(509);
+            GameObject go = PoolManager.GetObject((int)PrefabKey.UI.IconDiamond);
             // Parenting under the icon first places the effect on the button, then moving it to
             // TopUI keeps that spot so the path starts at the button in TopUI's space.
             go.transform.parent = IconTran;
@@ -189,7 +189,7 @@ public class TaskUI
             go.SetActive(true);
 
             Vector3 start = go.transform.localPosition;
-            Vector3 end = (Vector3)go.GetComponent<GoldChest>().Target;
+            Vector3 end = go.GetComponent<GoldChest>().Target;
 
             // The control point is the midpoint pushed 60 to 120 units left or right and up to 50
             // up or down, so each flight curves differently.

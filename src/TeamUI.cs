@@ -349,7 +349,7 @@ public class TeamUI
             HeroIndex = heroIndex;
             Hero = HeroManager.Heroes[HeroIndex];
 
-            mGo = PoolManager.GetObject(502);
+            mGo = PoolManager.GetObject((int)PrefabKey.UI.TeamItem);
             UI = mGo.transform;
             UI.parent = TeamTran;
             UI.localScale = Vector3.one;
