@@ -26,10 +26,10 @@ public class ChallengeUI
         // The number of days comes from the child count under "Days", so the challenge needs at
         // least that many levels.
         DayItems = new DayItem[days.childCount];
-        Challenge chance = ChallengeManager.GetChallenge();
+        Challenge challenge = ChallengeManager.GetChallenge();
         for (int Index = 0; Index < DayItems.Length; Index++)
         {
-            DayItems[Index] = new DayItem(days.GetChild(Index), Index, chance);
+            DayItems[Index] = new DayItem(days.GetChild(Index), Index, challenge);
         }
 
         if (Data.User.IsChallengeDone)
@@ -109,8 +109,7 @@ public class ChallengeUI
     {
         mGo.SetActive(true);
         // ChallengeDay indexes DayItems directly and must be below the number of day children.
-        DayItem dayItem = DayItems[Data.User.ChallengeDay];
-        FlyToTarget(dayItem);
+        FlyToTarget(DayItems[Data.User.ChallengeDay]);
     }
     private void FlyToTarget(DayItem item)
     {
@@ -177,11 +176,11 @@ public class ChallengeUI
         public Transform UI;
         public Reward Reward;
         int Index;
-        public DayItem(Transform ui, int index, Challenge cha)
+        public DayItem(Transform ui, int index, Challenge challenge)
         {
             UI = ui;
             Index = index;
-            Reward = cha.Levels[Index].Reward;
+            Reward = challenge.Levels[Index].Reward;
             UI.Find("Icon").GetComponent<UISprite>().spriteName = "Item_" + Reward.Type;
             UI.Find("Icon/Value").GetComponent<UILabel>().text = "+ " + GHTool.ShowDoubleInShortString(Reward.Value);
 

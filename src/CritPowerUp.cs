@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Adds Param on start and subtracts the same amount on end. Param must not change in between, or
-/// CritPower drifts.
+/// CritDamage drifts.
 /// </summary>
 public class CritPowerUp : Skill
 {

@@ -55,12 +55,12 @@ public class DebugUI
         // 动画调试条
         AnimBars[0] = new AnimationBar(UI.Find("Animation"), GameObject.Find("LiYa").GetComponent<SkeletonAnimation>());
         Transform animRoot = ui.Find("Anims");
-        HeroAI[] arr = HeroManager.Instance.Players;
+        HeroAI[] heroes = HeroManager.Instance.Players;
         for (int i = 0; i < animRoot.childCount; i++)
         {
             // Rows with no matching hero are hidden and keep a null slot, which ShowUI skips.
-            if (i < arr.Length)
-                AnimBars[i+1] = new AnimationBar(animRoot.GetChild(i), arr[i]);
+            if (i < heroes.Length)
+                AnimBars[i+1] = new AnimationBar(animRoot.GetChild(i), heroes[i]);
             else
                 animRoot.GetChild(i).gameObject.SetActive(false);
         }
@@ -107,18 +107,18 @@ public class DebugUI
     }
     private void CritFull(GameObject sender)
     {
-        UISprite us = sender.GetComponent<UISprite>();
+        UISprite button = sender.GetComponent<UISprite>();
         // The button colour holds the toggle state, so the colour and CritRandom must be changed
         // together.
-        if (us.color == Color.gray)
+        if (button.color == Color.gray)
         {
             PlayerCtl.Instance.CritRandom = 0;
-            us.color = Color.red;
+            button.color = Color.red;
         }
         else
         {
             PlayerCtl.Instance.CritRandom = 100;
-            us.color = Color.gray;
+            button.color = Color.gray;
         }
         AudioManager.Play(AudioList.UI_Clcik, 1);
     }
@@ -237,14 +237,14 @@ public class DebugUI
             // shows the hero's attack timer divided by its interval.
             if (Info == null)
             { 
-                Spine.TrackEntry cur_state = Anim.state.GetCurrent(0);
-                if (cur_state != null)
+                Spine.TrackEntry track = Anim.state.GetCurrent(0);
+                if (track != null)
                 {
                     // The modulo wraps looping animations, e.g. a time of 2.5 with an endTime of 1
                     // shows 0.5.
-                    float timing = cur_state.time % cur_state.endTime;
+                    float timing = track.time % track.endTime;
                     LabAnim.text = string.Format("{0}\n{1:f2}", Anim.state.ToString(), timing);
-                    SpriteAnim.fillAmount = timing / cur_state.endTime;
+                    SpriteAnim.fillAmount = timing / track.endTime;
                 }
             }
             else

@@ -63,15 +63,14 @@ public class DropGold : MonoBehaviour
     //开始第二段动画
     void FlyToTarget()
     {
-        Vector3 A = mTran.position;
-        Vector3 C = target;
+        Vector3 start = mTran.position;
 
-        // The middle point is the midpoint of A and the target, moved by up to 2 units in x and 1
+        // The middle point is halfway from start to target, moved by up to 2 units in x and 1
         // in y, so the path curves.
-        Vector3 offset = (target - A) / 2 + A;
-        offset.x += UnityEngine.Random.Range(-2f,2f);
-        offset.y += UnityEngine.Random.Range(-1f, 1f);
-        Vector3[] paths = { A, offset, C };
+        Vector3 middle = (target - start) / 2 + start;
+        middle.x += UnityEngine.Random.Range(-2f,2f);
+        middle.y += UnityEngine.Random.Range(-1f, 1f);
+        Vector3[] paths = { start, middle, target };
         iTween.MoveTo(mGo, iTween.Hash("path", paths, "speed", 20, "easetype", iTween.EaseType.easeOutSine,
             "movetopath", false, "oncomplete", "GetGold", "oncompletetarget", mGo));
     }

@@ -59,7 +59,7 @@ public class Equip
     /// </summary>
     public bool LevelUp()
     {
-        bool flag = false;
+        bool leveledUp = false;
         // At the last level or on too few chips nothing changes and false is returned.
         if (GetNextLv() != null && Data.User.Chip >= Level.ChipCost)
         {
@@ -67,9 +67,9 @@ public class Equip
             // Level is set before Lv is bumped because GetNextLv reads Lv.
             Level = GetNextLv();
             Lv += 1;
-            flag = true;
+            leveledUp = true;
         }
-        return flag;
+        return leveledUp;
     }
 
 
@@ -192,24 +192,24 @@ public class EquipLevel
     public EquipLevel() { }
 
     /// <summary>
-    /// Scales every percentage bonus by num for the suit bonus; ChipCost, Worth and flat Damage are
+    /// Scales every percentage bonus by factor for the suit bonus; ChipCost, Worth and flat Damage are
     /// left at zero in the result.
     /// </summary>
-    public static EquipLevel operator *(EquipLevel lv, float num)
+    public static EquipLevel operator *(EquipLevel lv, float factor)
     {
         return new EquipLevel()
         {
-            DamageIncrease = lv.DamageIncrease * num,
-            Crit = lv.Crit * num,
-            CritDamage = lv.CritDamage * num,
-            TeamDMG = lv.TeamDMG * num,
-            TeamSpeed = lv.TeamSpeed * num,
-            GoldIncrease = lv.GoldIncrease * num,
-            ChipIncrease = lv.ChipIncrease * num,
-            SoulIncrease = lv.SoulIncrease * num,
-            SkillCD = lv.SkillCD * num,
-            SkillDuring = lv.SkillDuring * num,
-            BossDMG = lv.BossDMG * num
+            DamageIncrease = lv.DamageIncrease * factor,
+            Crit = lv.Crit * factor,
+            CritDamage = lv.CritDamage * factor,
+            TeamDMG = lv.TeamDMG * factor,
+            TeamSpeed = lv.TeamSpeed * factor,
+            GoldIncrease = lv.GoldIncrease * factor,
+            ChipIncrease = lv.ChipIncrease * factor,
+            SoulIncrease = lv.SoulIncrease * factor,
+            SkillCD = lv.SkillCD * factor,
+            SkillDuring = lv.SkillDuring * factor,
+            BossDMG = lv.BossDMG * factor
         };
     }
 }

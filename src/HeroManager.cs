@@ -20,8 +20,7 @@ public class HeroManager : MonoBehaviour {
 			All = new List<HeroData>();
 			for( var i = 0; i < 20; i++ )
 			{
-				HeroData d = Persistence.LoadHero( i );
-				All.Add( d );
+				All.Add( Persistence.LoadHero( i ) );
 			}
 		}
 		if ( Heroes == null ) {

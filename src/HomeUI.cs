@@ -269,13 +269,13 @@ public class HomeUI
 			}
 		}
 
-		float level = -ListTran.localPosition.x;
+		float scrollX = -ListTran.localPosition.x;
 		for (int i = 0; i < Items.Count; i++)
 		{
 			LevelItem item = Items[i];
 			// Distance of the item from the view centre in item widths, e.g. 75 units away gives
 			// 0.5.
-			float inc = (item.X - level)/150;
+			float inc = (item.X - scrollX)/150;
 			inc = Mathf.Clamp(inc, -1, 1);
 			item.SetX(inc);
 

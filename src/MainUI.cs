@@ -40,7 +40,7 @@ public class MainUI : MonoBehaviour
         UI = transform.Find("Main");
 
         LevelManager.Init();
-        // CurLevel counts from 1 while LoadLevel takes a zero-based index.
+        // Data.User.Level counts from 1 while LoadLevel takes a zero-based index.
         Level = LevelManager.LoadLevel(Data.User.Level - 1);
 
         HomeUI = new HomeUI(UI.Find("Home"), this);

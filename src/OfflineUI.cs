@@ -54,13 +54,13 @@ public class OfflineUI
 		{
 			TimeSpan dt = TimeSpan.FromTicks(DateTimeExt.GetReally(DateTime.Now).Ticks - data.OfflineTicks);
 			// Away time in whole minutes, capped at 1440 (one day).
-			int time2 = (int)Math.Min(dt.TotalMinutes, 1440);
+			int minutes = (int)Math.Min(dt.TotalMinutes, 1440);
 			
 			float curve = 0;
-			if (time2 > 0)
+			if (minutes > 0)
 			{
 				Config config = Config.Instance;
-				time2 = Mathf.Clamp(time2,0, 1440);
+				minutes = Mathf.Clamp(minutes,0, 1440);
 				if (data.Dps == 0)
 				{
 					curve = config.OfflineCurve.Evaluate(0);
@@ -71,9 +71,9 @@ public class OfflineUI
 					// e.g. 90 minutes with GoldOffline 10 and curve 1.5 gives 1350 gold.
 					curve = config.OfflineCurve.Evaluate((float)(data.Dps / MainUI.Level.DPSOffline));
 				}
-				GoldReward = time2 * MainUI.Level.GoldOffline * curve;
+				GoldReward = minutes * MainUI.Level.GoldOffline * curve;
 			}
-			Debug.Log(string.Format("离线时间[{0}]分钟 金币倍率[{1:f2}] 金币奖励[{2}] DPS:{3}", time2, curve, GHTool.ShowDoubleInShortString(GoldReward), GHTool.ShowDoubleInShortString(Data.User.Dps)));
+			Debug.Log(string.Format("离线时间[{0}]分钟 金币倍率[{1:f2}] 金币奖励[{2}] DPS:{3}", minutes, curve, GHTool.ShowDoubleInShortString(GoldReward), GHTool.ShowDoubleInShortString(Data.User.Dps)));
 		}
 		// Clearing the logout time means reopening the screen cannot compute a second reward for
 		// the same absence.
@@ -274,10 +274,10 @@ public class OfflineUI
 
 	void FlyToTarget(Vector3 start, double gold)
     {
-        GameObject target = PoolManager.GetObject((int)PrefabKey.UI.IconGold);
-        target.transform.parent = GoldMask;
-        target.transform.localScale = Vector3.one;
-        target.SetActive(true);
+        GameObject coin = PoolManager.GetObject((int)PrefabKey.UI.IconGold);
+        coin.transform.parent = GoldMask;
+        coin.transform.localScale = Vector3.one;
+        coin.SetActive(true);
 
         start = new Vector3(start.x + UnityEngine.Random.Range(-50f, 50f), 0, 0);
         Vector3 end = GoldTarget;
@@ -292,6 +292,6 @@ public class OfflineUI
         };
         // Each coin calls GetGold on the main object with its share when it arrives, so the gold
         // is credited per coin.
-        iTween.MoveTo(target, iTween.Hash("path",path,"time", UnityEngine.Random.Range(0.7f, 1f), "easetype", iTween.EaseType.easeOutSine, "movetopath", false, "islocal", true, "oncomplete", "GetGold", "oncompletetarget", Main.gameObject, "oncompleteparams",gold));
+        iTween.MoveTo(coin, iTween.Hash("path",path,"time", UnityEngine.Random.Range(0.7f, 1f), "easetype", iTween.EaseType.easeOutSine, "movetopath", false, "islocal", true, "oncomplete", "GetGold", "oncompletetarget", Main.gameObject, "oncompleteparams",gold));
 	}
 }

@@ -127,8 +127,8 @@ public class PlayerCtl : MonoBehaviour
         else if (Input.touchCount >= 1)
         {
             // Only the first two touches are read, so at most two attacks happen per frame.
-            int temp = 2 < Input.touchCount ? 2 : Input.touchCount;
-            for (int i = 0; i < temp; i++)
+            int touches = 2 < Input.touchCount ? 2 : Input.touchCount;
+            for (int i = 0; i < touches; i++)
             {
                 Touch t = Input.GetTouch(i);
                 if (t.phase == TouchPhase.Began) Touch(t.position);
@@ -202,27 +202,27 @@ public class PlayerCtl : MonoBehaviour
             }
         }
         #region 音效
-        AudioClip AC = null;
+        AudioClip clip = null;
         // Combo steps 2 and 4 share one sound; any index outside 1 to 5 plays a null clip.
         switch (AttackIndex)
         {
             case 1:
-                AC = AudioList.FX_Combo1;
+                clip = AudioList.FX_Combo1;
                 break;
             case 2:
-                AC = AudioList.FX_Combo2;
+                clip = AudioList.FX_Combo2;
                 break;
             case 3:
-                AC = AudioList.FX_Combo3;
+                clip = AudioList.FX_Combo3;
                 break;
             case 4:
-                AC = AudioList.FX_Combo2;
+                clip = AudioList.FX_Combo2;
                 break;
             case 5:
-                AC = AudioList.FX_Combo4;
+                clip = AudioList.FX_Combo4;
                 break;
         }
-        AudioManager.Play(AC, 1.0f);
+        AudioManager.Play(clip, 1.0f);
         #endregion
     }
 

@@ -66,15 +66,15 @@ public class PlayerManager : MonoBehaviour {
 
             // Slots 6 to 8 are built in code rather than loaded; code that reads Skills by index
             // relies on this order.
-            SkillInfo skillInfo1 = new SkillInfo(PrefabKey.Skill.SuperAttack, "Skill_7");
-            skillInfo1.During = skillInfo1.During_Default = Config.Instance.SuperAttackDuring;
-            skillInfo1.Param = 10;
-            mList.Add(skillInfo1); //狂怒（第7个技能）的默认技能属性为 无任何特效
+            SkillInfo superAttack = new SkillInfo(PrefabKey.Skill.SuperAttack, "Skill_7");
+            superAttack.During = superAttack.During_Default = Config.Instance.SuperAttackDuring;
+            superAttack.Param = 10;
+            mList.Add(superAttack); //狂怒（第7个技能）的默认技能属性为 无任何特效
             mList.Add(new SkillInfo(PrefabKey.Skill.OneKill, "Skill_8"));
 
-            SkillInfo skillInfo2 = new SkillInfo(PrefabKey.Skill.Null, "Skill_9");
-            skillInfo2.Unlock = EvolutionManager.EvolutionNext.LockLv;
-            mList.Add(skillInfo2);    //未知
+            SkillInfo unknownSkill = new SkillInfo(PrefabKey.Skill.Null, "Skill_9");
+            unknownSkill.Unlock = EvolutionManager.EvolutionNext.LockLv;
+            mList.Add(unknownSkill);    //未知
 
             EquipManager.MatchPlayer(Info);
             Logger.INFO("加载玩家信息");
@@ -97,12 +97,12 @@ public class PlayerManager : MonoBehaviour {
         if (count > 0)
         {
             float step = Data.Increase_Gold;
-            double gold_max = levelParams[levelParams.Count - 1].Gold;
+            double lastGold = levelParams[levelParams.Count - 1].Gold;
             for (; count > 0; count--)
             {
                 // Past the table, cost is lastGold times step to the power (level minus Count plus
                 // 1). With 10 rows and step 1.1, level 10 costs lastGold times 1.1.
-                gold += gold_max * MathUtils.Pow(step, ADLv - levelParams.Count + 1);
+                gold += lastGold * MathUtils.Pow(step, ADLv - levelParams.Count + 1);
                 ADLv++;
             }
         }
@@ -119,11 +119,11 @@ public class PlayerManager : MonoBehaviour {
         //攻击力的等级
         int ADLv = UserInfo.DamageLv;
         double golds = UserInfo.Gold;
-        int temp = 0;
-        double Cost_max = levelParams[levelParams.Count - 1].Gold;
+        int bought = 0;
+        double lastCost = levelParams[levelParams.Count - 1].Gold;
         // Buys up to count levels in order and stops at the first one the gold cannot cover.
         // Nothing is saved if none were bought.
-        while (count > temp)
+        while (count > bought)
         {
             double gold = 0d;        //升级攻击力需要的金币
             if (ADLv < levelParams.Count)
@@ -132,28 +132,28 @@ public class PlayerManager : MonoBehaviour {
             }
             else
             {
-                gold = Cost_max * MathUtils.Pow(Data.Increase_Gold, ADLv - levelParams.Count + 1);
+                gold = lastCost * MathUtils.Pow(Data.Increase_Gold, ADLv - levelParams.Count + 1);
             }
             if (golds - gold >= 0)
             {
                 golds -= gold;
                 ADLv++;
-                temp++;
+                bought++;
             }
             else
             {
                 break;
             }
         }
-        if (temp > 0)
+        if (bought > 0)
         {
             UserInfo.DamageLv = ADLv;
             UserInfo.Gold = golds;
             GlobalState.UpdateState();
-            GameStat.LevelUp(temp);
+            GameStat.LevelUp(bought);
             HeroManager.UnlockByLevel();
         }
-        return temp > 0;
+        return bought > 0;
     }
 
     public static int GetMaxLvCanLvUp()
@@ -163,8 +163,8 @@ public class PlayerManager : MonoBehaviour {
         //攻击力的等级
         int ADLv = UserInfo.DamageLv;
         double golds = UserInfo.Gold;
-        double Cost_max = levelParams[levelParams.Count - 1].Gold;
-        int temp = 0;
+        double lastCost = levelParams[levelParams.Count - 1].Gold;
+        int bought = 0;
         // Same cost rule with no upper limit; it ends only when the gold runs out, so a cost of
         // zero would loop forever.
         while (true)
@@ -176,20 +176,20 @@ public class PlayerManager : MonoBehaviour {
             }
             else
             {
-                gold = Cost_max * MathUtils.Pow(Data.Increase_Gold, ADLv - levelParams.Count + 1);
+                gold = lastCost * MathUtils.Pow(Data.Increase_Gold, ADLv - levelParams.Count + 1);
             }
             if (golds - gold >= 0)
             {
                 golds -= gold;
                 ADLv++;
-                temp++;
+                bought++;
             }
             else
             {
                 break;
             }
         }
-        return temp;
+        return bought;
     }
 
     /// <summary>
@@ -227,17 +227,17 @@ public class PlayerManager : MonoBehaviour {
     //X级的攻击力
     public static double Compute2Lv(int Lv)
     {
-        var g1 = Data.Level_Damage;
+        var levels = Data.Level_Damage;
         double val = 0;
-        if (Lv < g1.Count)
+        if (Lv < levels.Count)
         {
-            val = g1[Lv].Value;
+            val = levels[Lv].Value;
         }
         else
         {
-            var temp = g1[g1.Count - 1];
+            var last = levels[levels.Count - 1];
             // Same geometric rule as the gold cost, using Increase_Damage.
-            val = temp.Value * MathUtils.Pow(Data.Increase_Damage, Lv - g1.Count + 1);
+            val = last.Value * MathUtils.Pow(Data.Increase_Damage, Lv - levels.Count + 1);
         }
 
         return val;

@@ -203,11 +203,11 @@ public class PlayerUI
         List<Equip> equips = EquipManager.EquipsBag;
 
         // Counter
-        int equipNeedCount = equips.Count / 5 + ((equips.Count % 5) == 0 ? 0 : 1); // [i] 多少个装备占位符（x个为1行）
+        int rowCount = equips.Count / 5 + ((equips.Count % 5) == 0 ? 0 : 1); // [i] 多少个装备占位符（x个为1行）
         // Keep at least 4 rows (20 slots) so a small or empty bag still shows a full grid of empty
         // slots.
-        if (equipNeedCount < 4) equipNeedCount = 4;
-        int neededCount = equipNeedCount * 5;
+        if (rowCount < 4) rowCount = 4;
+        int neededCount = rowCount * 5;
 
         // 更改当前占位符个数
         int inventoryItemCount = InventoryItems.Count;
@@ -233,10 +233,9 @@ public class PlayerUI
         // set items
         for (int i = 0; i < InventoryItems.Count; ++i)
         {
-            var iv = InventoryItems[i];
             // Slots past the last bag item get null, which hides their icon, so stale icons never
             // remain after items are removed.
-            iv.ShowUI(i < equips.Count ? equips[i] : null);
+            InventoryItems[i].ShowUI(i < equips.Count ? equips[i] : null);
         }
 
         // 设置主页面上的装备
@@ -555,8 +554,8 @@ public class PlayerUI
             UI.localScale = Vector3.one;
             // Five slots per row: index 7 gives row 1, column 2, at x = -230 + 2 * 115 = 0 and y =
             // -120.
-            int line = index / 5, small = index % 5;
-            UI.localPosition = new Vector3(StartX + small * OffsetX, line * OffsetY, 0);
+            int row = index / 5, column = index % 5;
+            UI.localPosition = new Vector3(StartX + column * OffsetX, row * OffsetY, 0);
             Icon = UI.Find("Icon").GetComponent<UISprite>();
             Lv = UI.Find("Icon/Lv").GetComponent<UISprite>();
             Stars = new GameObject[5];

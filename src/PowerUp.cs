@@ -12,15 +12,13 @@ public class PowerUp : Skill
     {
         PlayerManager.Info.AD += PlayerManager.Info.AD_DEFAULT * Info.Param;
 
-        var skeleton = PlayerCtl.Instance.Weapon;
-        skeleton.SetColor(ColorTool.Red);
+        PlayerCtl.Instance.Weapon.SetColor(ColorTool.Red);
     }
     
     public override void EndSkill()
     {
         PlayerManager.Info.AD -= PlayerManager.Info.AD_DEFAULT * Info.Param;
 
-        var skeleton = PlayerCtl.Instance.Weapon;
-        skeleton.SetColor(ColorTool.White);
+        PlayerCtl.Instance.Weapon.SetColor(ColorTool.White);
     }
 }

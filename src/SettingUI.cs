@@ -221,10 +221,10 @@ public class SettingUI
             ListView = UI.Find("Panel/DataPanel/ScrollView/Center");
 
             // The row count is fixed here from the language in use at construction.
-            string[] strTitle = Internation.GetProperty("GameStat").Split(new char[] { ',' });
+            string[] titles = Internation.GetProperty("GameStat").Split(new char[] { ',' });
 
-            Titles = new UILabel[strTitle.Length];
-            Params = new UILabel[strTitle.Length];
+            Titles = new UILabel[titles.Length];
+            Params = new UILabel[titles.Length];
 
             for (int i = 0; i < Titles.Length; i++)
             {
@@ -276,24 +276,24 @@ public class SettingUI
             index += 2;
 
             //=================Data Params==============================
-            Data.Stat temp = GameStat.Stats;
-            Params[index++].text = string.Format("{0}", temp.PassLevel);
-            Params[index++].text = string.Format("{0}", temp.Click);
-            Params[index++].text = string.Format("{0}", temp.KillEnemy);
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.GoldCount));
-            Params[index++].text = string.Format("{0}", temp.KillBoss);
-            Params[index++].text = string.Format("{0}", temp.KillGoblin);
-            Params[index++].text = string.Format("{0}", temp.OneKill);
-            Params[index++].text = string.Format("{0}", temp.OfflineReward);
-            Params[index++].text = string.Format("{0}", temp.ChipCount);
-            Params[index++].text = string.Format("{0}", temp.FairyClick);
-            Params[index++].text = string.Format("{0}", temp.DiamondCount);
-            Params[index++].text = string.Format("{0}", temp.Evolution);
-            Params[index++].text = string.Format("{0}", temp.HiredHero);
-            Params[index++].text = string.Format("{0}", temp.GetEquip);
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.DPSMax));
-            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(temp.AttackCount));
-            Params[index++].text = string.Format("{0}", temp.PlayerLevel);
+            Data.Stat stats = GameStat.Stats;
+            Params[index++].text = string.Format("{0}", stats.PassLevel);
+            Params[index++].text = string.Format("{0}", stats.Click);
+            Params[index++].text = string.Format("{0}", stats.KillEnemy);
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(stats.GoldCount));
+            Params[index++].text = string.Format("{0}", stats.KillBoss);
+            Params[index++].text = string.Format("{0}", stats.KillGoblin);
+            Params[index++].text = string.Format("{0}", stats.OneKill);
+            Params[index++].text = string.Format("{0}", stats.OfflineReward);
+            Params[index++].text = string.Format("{0}", stats.ChipCount);
+            Params[index++].text = string.Format("{0}", stats.FairyClick);
+            Params[index++].text = string.Format("{0}", stats.DiamondCount);
+            Params[index++].text = string.Format("{0}", stats.Evolution);
+            Params[index++].text = string.Format("{0}", stats.HiredHero);
+            Params[index++].text = string.Format("{0}", stats.GetEquip);
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(stats.DPSMax));
+            Params[index++].text = string.Format("{0}", GHTool.ShowDoubleInShortString(stats.AttackCount));
+            Params[index++].text = string.Format("{0}", stats.PlayerLevel);
         }
     }
 
@@ -314,10 +314,10 @@ public class SettingUI
         /// </summary>
         LanguageUI[] Languages;
 
-        public LanguageUI(Transform ui, LanguageUI[] lans)
+        public LanguageUI(Transform ui, LanguageUI[] languages)
         {
             UI = ui;
-            Languages = lans;
+            Languages = languages;
 
             Language = (Internation.Language)Enum.Parse(typeof(Internation.Language), UI.name);
 

@@ -6,8 +6,7 @@ public class Shell : MonoBehaviour {
 
 	public void ToFly( HeroAI hero ) {
 		Hero = hero;
-		Rigidbody2D rd = GetComponent<Rigidbody2D>();
-		rd.velocity = Vector2.zero;
+		GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		transform.rotation = Quaternion.identity;
 
 		Vector2 pos = transform.position;

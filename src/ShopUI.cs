@@ -33,19 +33,19 @@ public class ShopUI
         Shopdata = ShopManager.ShopData;
 
         //Gold
-        double price = MainUI.Level.EnemyGolds * Shopdata.GoldCount;
-        UI.Find("Gold/Count").GetComponent<UILabel>().text = string.Format("+ {0}", GHTool.ShowDoubleInShortString(price));
+        double gold = MainUI.Level.EnemyGolds * Shopdata.GoldCount;
+        UI.Find("Gold/Count").GetComponent<UILabel>().text = string.Format("+ {0}", GHTool.ShowDoubleInShortString(gold));
         UI.Find("Gold/Btn_Buy/Price").GetComponent<UILabel>().text = string.Format("x {0}", Shopdata.GoldCost);
 
         GoldPanel = UI.Find("Gold").gameObject;
         BtnBuyGold = UI.Find("Gold/Btn_Buy").GetComponent<UISprite>();
         BtnColliderGold = BtnBuyGold.GetComponent<Collider>();
 
-        // The lambda captures this fixed price, so later level changes do not alter the amount
+        // The lambda captures this fixed amount, so later level changes do not alter the gold
         // granted.
         UIController.RegisteredCallBack(UI.Find("Gold/Btn_Buy"), delegate
         {
-            BuyGold(price);
+            BuyGold(gold);
         });
 
         //Chip

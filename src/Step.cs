@@ -42,10 +42,10 @@ public class Step
     /// </summary>
     void Click(GameObject button)
     {
-        GameObject n = string.IsNullOrEmpty(TargetPath) ? null : GameObject.Find(TargetPath);
-        if (n != null)
+        GameObject target = string.IsNullOrEmpty(TargetPath) ? null : GameObject.Find(TargetPath);
+        if (target != null)
         {
-            n.GetComponent<UIEventListener>().onClick(n);
+            target.GetComponent<UIEventListener>().onClick(target);
         }
         else
         {

@@ -97,11 +97,11 @@ public class TaskUI
         BoxCollider BtnBox;
         UILabel Count;
 
-        public TaskItem(int index, Transform ListView, MainUI main, Transform ui)
+        public TaskItem(int index, Transform ListView, MainUI main, Transform top)
         {
             Index = index;
             Main = main;
-            TopUI = ui;
+            TopUI = top;
             mGo = GameObject.Instantiate(PrefabList.UI.TaskItem);
             UI = mGo.transform;
             UI.parent = ListView;
@@ -118,11 +118,11 @@ public class TaskUI
             Get = UI.Find("Btn_Get/GET").GetComponent<UILabel>();
             IconTran = UI.Find("Btn_Get/Icon");
 
-            Transform Stars_ = UI.Find("Stars");
-            Stars = new UISprite[Stars_.childCount];
-            for (int i = 0; i < Stars_.childCount; i++)
+            Transform stars = UI.Find("Stars");
+            Stars = new UISprite[stars.childCount];
+            for (int i = 0; i < stars.childCount; i++)
             {
-                Stars[i] = Stars_.GetChild(i).GetComponent<UISprite>();
+                Stars[i] = stars.GetChild(i).GetComponent<UISprite>();
             }
 
             // The claim button is enabled only while the task has a reward waiting, so this

@@ -25,14 +25,14 @@ public class TeamUI
         Anim = UI.GetComponent<Animation>();
         TotalDPS = UI.Find("TeamList/DPS").GetComponent<UILabel>();
 
-        List<HeroData> _Heros = HeroManager.All;
-        List<HeroInfo> _Infos = HeroManager.Heroes;
+        List<HeroData> heroes = HeroManager.All;
+        List<HeroInfo> infos = HeroManager.Heroes;
 
-        HeroItems = new HeroItem[_Heros.Count];
+        HeroItems = new HeroItem[heroes.Count];
         Transform ListView = UI.Find("HeroList/ScrollView/Center");
         for (int i = 0; i < HeroItems.Length; i++)
         {
-            HeroItems[i] = new HeroItem(ListView, i, _Heros[i], _Infos[i]);
+            HeroItems[i] = new HeroItem(ListView, i, heroes[i], infos[i]);
             // A copy of the loop variable is captured so each click handler gets its own hero
             // index.
             int index = i;
@@ -43,12 +43,12 @@ public class TeamUI
         }
 
         TeamTran = UI.Find("TeamList/Heros");
-        List<int> user_heroTeam = Data.User.HeroTeam;
+        List<int> heroTeam = Data.User.HeroTeam;
         // TeamItems is built in the same order as HeroTeam, so position i in one matches position
         // i in the other.
-        for (int i = 0; i < user_heroTeam.Count; i++)
+        for (int i = 0; i < heroTeam.Count; i++)
         {
-            TeamItems.Add(new TeamItem(this, user_heroTeam[i], TeamTran, i));
+            TeamItems.Add(new TeamItem(this, heroTeam[i], TeamTran, i));
         }
 
         UIEventListener.Get(UI.Find("HeroList/Btn_Close").gameObject).onClick = delegate(GameObject sender)
@@ -314,11 +314,11 @@ public class TeamUI
                         DPSObj.SetActive(true);
                         DPS.text = GHTool.ShowDoubleInShortString(Info.DPS());
                         Check.SetActive(Data.User.HeroTeam.Contains(Index));
-                        int EquipLv = Info.EquipCount();
+                        int equipCount = Info.EquipCount();
                         for (int i = 0; i < EquipPoints.Length; i++)
                         {
                             // Equip level 2 lights the first two of the four points.
-                            EquipPoints[i].spriteName = (EquipLv > i) ? "HeroEP2" : "HeroEP";
+                            EquipPoints[i].spriteName = (equipCount > i) ? "HeroEP2" : "HeroEP";
                         }
                         break;
                     }
@@ -377,10 +377,10 @@ public class TeamUI
         public void ShowUI()
         {
             DPS.text = GHTool.ShowDoubleInShortString(Hero.DPS());
-            int EquipLv = Hero.EquipCount();
+            int equipCount = Hero.EquipCount();
             for (int i = 0; i < EquipPoints.Length; i++)
             {
-                EquipPoints[i].spriteName = (EquipLv > i) ? "HeroEP2" : "HeroEP";
+                EquipPoints[i].spriteName = (equipCount > i) ? "HeroEP2" : "HeroEP";
             }
         }
 
