@@ -64,11 +64,11 @@ public class HeroSkill {
 		Desc = "HeroSkillDesc";
 	}
 
-	public HeroSkill ( int lv, string sprite, float pu, float su ) {
+	public HeroSkill ( int lv, string sprite, float td, float ts ) {
 		LockLv = lv;
 		SpriteName = sprite;
-		TeamDMG = pu;
-		TeamSpeed = su;
+		TeamDMG = td;
+		TeamSpeed = ts;
 		Name = "HeroSkillName";
 		Desc = "HeroSkillDesc";
 	}

@@ -36,7 +36,7 @@ public class TaskUI
             Main.ShowHome();
         };
 
-        Internation.InitEvent += new InitLanguageEvent(InitLanguage);
+        Internation.InitEvent += InitLanguage;
         InitLanguage();
     }
 

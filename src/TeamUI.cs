@@ -72,7 +72,7 @@ public class TeamUI
             Main.StartGame();
         }, null);
 
-        Internation.InitEvent += new InitLanguageEvent(InitLanguage);
+        Internation.InitEvent += InitLanguage;
         InitLanguage();
         UpdateUI();
     }
