@@ -192,8 +192,8 @@ public class EquipLevel
     public EquipLevel() { }
 
     /// <summary>
-    /// Scales every percentage bonus by factor for the suit bonus; ChipCost, Worth and flat Damage are
-    /// left at zero in the result.
+    /// Scales every percentage bonus by factor for the suit bonus; ChipCost, Worth and flat Damage
+    /// are left at zero in the result.
     /// </summary>
     public static EquipLevel operator *(EquipLevel lv, float factor)
     {
